@@ -155,7 +155,7 @@ public class BetChipManager
     {
         int work_id = PlayerData.GetInstance()._curWorkID;
 
-        WorkInfo okb = GameSaveTool.GetInstance().GetWorkInfo(work_id);
+        WorkCell okb = GameSaveTool.GetInstance().GetWorkInfo(work_id);
 
         // The salary cap is the price of the player's current work entry.
         return okb.price;

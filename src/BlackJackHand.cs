@@ -204,9 +204,9 @@ public class BlackJackHand : MonoBehaviour {
     public void ShowEnd(EndsType ends)
     {
         bool bWin = ends == EndsType.PlayerWin;
-        // Any result other than PlayerWin or Push shows the lose image.
+        // Any result other than PlayerWin or Draw shows the lose image.
         string imgPath = bWin ? "BlackJack/imgWin": "BlackJack/imgLose";      // 图片地址
-        if (ends == EndsType.Push) {
+        if (ends == EndsType.Draw) {
             imgPath = "BlackJack/imgPush";
         }
         Sprite imgNew = Tools.LoadSprite(imgPath);

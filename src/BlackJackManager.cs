@@ -4,12 +4,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-public enum EndsType
-{
-    BankWin,
-    PlayerWin,
-    Draw,    
-}
 /// <summary>
 /// Runs one blackjack table: betting, dealing, player actions, the bank's turn, settlement, the bet
 /// history and idle hints. Input is gated by the _can* flags, which are all cleared while cards

@@ -2,12 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
   
-public enum BuffType
-{
-    HealthBuff,
-    HappnessBuff,
-    RelateBuff,
-}
 public class BuffProty : MonoBehaviour {
 
     [SerializeField] Image ImgIcon;

@@ -1,17 +1,5 @@
-//卡牌的四种花色
 using DG.Tweening;
 using UnityEngine;
-
-/// <summary>
-/// Suits start at 1, so a default 0 is not a suit.
-/// </summary>
-public enum CardType
-{
-    Heart = 1, //红桃♥
-    Diamond = 2, //方片♦
-    Club = 3, //梅花♣
-    Spade = 4, //黑桃♠
-}
 
 //给大富翁格子分类
 public enum CareerType

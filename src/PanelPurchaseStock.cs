@@ -59,7 +59,7 @@ public class PanelPurchaseStock : MonoBehaviour {
 		UpdateAmount();
 		if (bPurchase) {
 			txtTitle.text = isChinese ? "购买" : "Purchase";
-			WorkData workData = GameSaveTool.GetInstance().GetWorkInfo(PlayerData.GetInstance()._curWorkID);
+			WorkCell workData = GameSaveTool.GetInstance().GetWorkInfo(PlayerData.GetInstance()._curWorkID);
 			int maxWork = (int)(workData.price / _stockCurrentPrice);
 			int maxHold = (int)(PlayerData.GetInstance()._curMoney / _stockCurrentPrice);
 			int maxPosses = 10000 - _stockHoldAmount;

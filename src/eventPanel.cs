@@ -154,7 +154,8 @@ public class eventPanel : MonoBehaviour
 	public void OnClickPark()
 	{
 		Tools.GetAudioSystem().PlayMenuAudio();
-		PlayerData.GetInstance().LearnedStockSkill();
+		PlayerData.GetInstance().RandomParkEvent();
+		Instantiate(ParkProty, GameObject.Find("Canvas").transform);
 	}
 
 	void UpdateLang(){
