@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Persistent manager that tells, once each, that a job has opened a side game.
+/// </summary>
+public class LessonTipsManager : Singleton<LessonTipsManager>
+{
+    List<LessonType> _shownTips = new List<LessonType>();
+
+    void Start()
+    {
+        DontDestroyOnLoad(gameObject);
+    }
+
+    public void ShowLessonTips(LessonType type)
+    {
+        if (_shownTips.Contains(type))
+        {
+            return;
+        }
+        _shownTips.Add(type);
+
+        bool isChinese = GameSaveTool.GetInstance()._isChinese;
+        string content = string.Empty;
+        switch (type)
+        {
+            case LessonType.StockLesson:
+                content = isChinese ? "期货市场开放了，点“期货市场”去看看。" : "The futures market is open: tap Future market.";
+                break;
+            case LessonType.BlackJackLesson:
+                content = isChinese ? "黑杰克开放了，点“黑杰克”去玩一局。" : "BlackJack is open: tap BlackJack to play.";
+                break;
+            case LessonType.LotteryLesson:
+                content = isChinese ? "彩票开放了，去试试手气吧。" : "The lottery is open: try your luck.";
+                break;
+            case LessonType.BuffLesson:
+                content = isChinese ? "属性增益开放了，点“属性增益”提升能力。" : "Ability upgrade is open: tap it to grow stronger.";
+                break;
+        }
+        NoticeParamer paramer = new NoticeParamer
+        {
+            content         = content,
+            title           = isChinese ? "新玩法" : "New",
+            titlePath       = "mainScene/btnLesson",
+            noticeType      = NoticeType.Notice,
+            noticeExeType   = NoticeExeType.None,
+            noticeSubType   = NoticeSubExeType.None
+        };
+        PlayerData.GetInstance().PushNotice(paramer);
+    }
+}
