@@ -24,16 +24,7 @@ namespace Example
             }
 
             SceneLayout.Install();
-            SceneManager.LoadScene("Scenes/LogoScene");
-            RunUntil(() => Host.ActiveScene == "Scenes/StartScene", 10f);
-            Host.RunFrame();
-
-            startScene start = GameObject.Find("StartScene").GetComponent<startScene>();
-            start.onStartClick();
-            Host.RunFrame();
-            start.inputName.text = name;
-            start.onEnterGameClick();
-            if (RunUntil(() => Host.ActiveScene == "Scenes/MainScene", 5f))
+            if (NewLife(name))
             {
                 int passed = PlayDays(days);
                 Console.WriteLine(passed + " of " + days + " days passed.");
@@ -51,7 +42,25 @@ namespace Example
             return Host.Errors.Count == 0 ? 0 : 1;
         }
 
-        static bool RunUntil(Func<bool> done, float seconds)
+        /// <summary>
+        /// Launches at the logo scene and taps through the start menu to a new life with this name;
+        /// true once the main scene is up.
+        /// </summary>
+        public static bool NewLife(string name)
+        {
+            SceneManager.LoadScene("Scenes/LogoScene");
+            RunUntil(() => Host.ActiveScene == "Scenes/StartScene", 10f);
+            Host.RunFrame();
+
+            startScene start = GameObject.Find("StartScene").GetComponent<startScene>();
+            start.onStartClick();
+            Host.RunFrame();
+            start.inputName.text = name;
+            start.onEnterGameClick();
+            return RunUntil(() => Host.ActiveScene == "Scenes/MainScene", 5f);
+        }
+
+        public static bool RunUntil(Func<bool> done, float seconds)
         {
             for (float t = 0f; t < seconds && !done(); t += 1f / 30f)
             {

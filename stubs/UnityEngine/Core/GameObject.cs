@@ -97,12 +97,11 @@ namespace UnityEngine
             return default(T);
         }
 
-        /// <summary>This object's component or else its children's, depth first, on active objects only.</summary>
+        /// <summary>This object's own component, whatever its state, or else its active children's, depth first.</summary>
         public T GetComponentInChildren<T>()
         {
-            if (!activeInHierarchy) return default(T);
             T found = GetComponent<T>();
-            if (found != null) return found;
+            if (found != null || !activeInHierarchy) return found;
             foreach (Transform child in tr)
             {
                 found = child.gameObject.GetComponentInChildren<T>();

@@ -1,0 +1,107 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Example;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Starts each test on a clean engine, a fresh save folder and fresh game singletons, with the
+    /// host's scene layouts installed, and plays the steps a player takes.
+    /// </summary>
+    public abstract class TestGame : IDisposable
+    {
+        protected readonly string SaveFolder;
+
+        protected TestGame()
+        {
+            SaveFolder = Directory.CreateTempSubdirectory("game-test-").FullName;
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", SaveFolder);
+            Host.Reset();
+            ResetSingletons();
+            SceneLayout.Install();
+        }
+
+        public void Dispose()
+        {
+            Host.Reset();
+            ResetSingletons();
+            Directory.Delete(SaveFolder, true);
+        }
+
+        /// <summary>Forgets every static instance the game keeps (its singletons and found objects).</summary>
+        static void ResetSingletons()
+        {
+            foreach (Type type in typeof(PlayerData).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+            {
+                Type owner = type;
+                if (type.BaseType != null && type.BaseType.IsGenericType && type.BaseType.GetGenericTypeDefinition() == typeof(Singleton<>))
+                {
+                    owner = type.BaseType;
+                }
+                foreach (FieldInfo field in owner.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    if (!field.IsLiteral && !field.IsInitOnly && (field.FieldType == owner || field.FieldType == type || typeof(UnityEngine.Object).IsAssignableFrom(field.FieldType)))
+                    {
+                        field.SetValue(null, null);
+                    }
+                }
+            }
+        }
+
+        protected static PlayerData Player => PlayerData.GetInstance();
+
+        /// <summary>Loads a scene through the host's layout and runs a few frames.</summary>
+        protected static void Load(string scene)
+        {
+            SceneManager.LoadScene(scene);
+            Frames(3);
+        }
+
+        /// <summary>Starts the game at its first scene and waits for the start menu, as a launch does.</summary>
+        protected static void Boot()
+        {
+            Load("Scenes/LogoScene");
+            RunUntil(() => Host.ActiveScene == "Scenes/StartScene", 5f);
+            Frames(2);
+        }
+
+        /// <summary>From a launch, a new life with this name, through the start menu's taps.</summary>
+        protected static void NewLife(string name = "Tester")
+        {
+            Assert.True(Program.NewLife(name));
+            Frames(3);
+        }
+
+        protected static bool RunUntil(Func<bool> done, float seconds)
+        {
+            return Program.RunUntil(done, seconds);
+        }
+
+        protected static void Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                Host.RunFrame();
+            }
+        }
+
+        protected static T Find<T>(string name) where T : Component
+        {
+            GameObject go = GameObject.Find(name);
+            Assert.True(go, name + " not found");
+            return go.GetComponent<T>();
+        }
+
+        protected static void NoErrors()
+        {
+            Assert.Empty(Host.Errors);
+        }
+    }
+}
