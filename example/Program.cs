@@ -49,6 +49,7 @@ namespace Example
         public static bool NewLife(string name)
         {
             SceneManager.LoadScene("Scenes/LogoScene");
+            Host.RunFrame();
             RunUntil(() => Host.ActiveScene == "Scenes/StartScene", 10f);
             Host.RunFrame();
 

@@ -94,7 +94,7 @@ namespace SpringGUI
                 {
                     if (child == ChildNodes[i])
                     {
-                        ChildNodes.Remove(ChildNodes[i]);
+                        ChildNodes.RemoveAt(i);
                         break;
                     }
                 }

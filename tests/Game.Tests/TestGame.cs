@@ -55,6 +55,14 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>Quits and relaunches the app: every object and game singleton goes, the save folder stays.</summary>
+        protected static void Restart()
+        {
+            Host.Reset();
+            ResetSingletons();
+            SceneLayout.Install();
+        }
+
         protected static PlayerData Player => PlayerData.GetInstance();
 
         /// <summary>Loads a scene through the host's layout and runs a few frames.</summary>

@@ -80,7 +80,7 @@ namespace UnityEngine.Events
             }
         }
 
-        /// <summary>Calls the live persistent calls that are not Off, then the runtime listeners; a listener's exception goes to Host.Errors.</summary>
+        /// <summary>Calls the live persistent calls that are not Off, then the runtime listeners of live (or non-engine) targets, as Unity skips destroyed ones; a listener's exception goes to Host.Errors.</summary>
         protected void InvokeAll(object[] args, Type[] types)
         {
             foreach (PersistentCall call in m_PersistentCalls.ToArray())
@@ -94,7 +94,10 @@ namespace UnityEngine.Events
             {
                 foreach (Delegate d in m_RuntimeCalls.ToArray())
                 {
-                    Report(() => d.DynamicInvoke(args));
+                    if (!(d.Target is Object target) || target != null)
+                    {
+                        Report(() => d.DynamicInvoke(args));
+                    }
                 }
             }
         }
