@@ -42,17 +42,25 @@ namespace Example
             return Host.Errors.Count == 0 ? 0 : 1;
         }
 
-        /// <summary>
-        /// Launches at the logo scene and taps through the start menu to a new life with this name;
-        /// true once the main scene is up.
-        /// </summary>
+        /// <summary>Launches at the logo scene and taps through the start menu to a new life; true once the main scene is up.</summary>
         public static bool NewLife(string name)
+        {
+            Launch();
+            return EnterNewLife(name);
+        }
+
+        /// <summary>Starts the game at its first scene and waits for the start menu.</summary>
+        public static void Launch()
         {
             SceneManager.LoadScene("Scenes/LogoScene");
             Host.RunFrame();
             RunUntil(() => Host.ActiveScene == "Scenes/StartScene", 10f);
             Host.RunFrame();
+        }
 
+        /// <summary>From the start menu, a new life with this name through its taps; true once the main scene is up.</summary>
+        public static bool EnterNewLife(string name)
+        {
             startScene start = GameObject.Find("StartScene").GetComponent<startScene>();
             start.onStartClick();
             Host.RunFrame();

@@ -315,18 +315,6 @@ namespace Game.Tests
             EnterNewLife();
         }
 
-        /// <summary>From the start menu, a new life through its taps.</summary>
-        static void EnterNewLife()
-        {
-            startScene start = Find<startScene>("StartScene");
-            start.onStartClick();
-            Frames(1);
-            start.inputName.text = "Tester";
-            start.onEnterGameClick();
-            Assert.True(RunUntil(() => Host.ActiveScene == "Scenes/MainScene", 5f));
-            Frames(3);
-        }
-
         /// <summary>From the main scene to the dice table ("Future market"); its screen fitter.</summary>
         static AdjustRes VisitDiceTable()
         {

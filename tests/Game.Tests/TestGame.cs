@@ -75,15 +75,21 @@ namespace Game.Tests
         /// <summary>Starts the game at its first scene and waits for the start menu, as a launch does.</summary>
         protected static void Boot()
         {
-            Load("Scenes/LogoScene");
-            RunUntil(() => Host.ActiveScene == "Scenes/StartScene", 5f);
-            Frames(2);
+            Program.Launch();
+            Frames(1);
         }
 
         /// <summary>From a launch, a new life with this name, through the start menu's taps.</summary>
         protected static void NewLife(string name = "Tester")
         {
-            Assert.True(Program.NewLife(name));
+            Boot();
+            EnterNewLife(name);
+        }
+
+        /// <summary>From the start menu, a new life with this name, through its taps.</summary>
+        protected static void EnterNewLife(string name = "Tester")
+        {
+            Assert.True(Program.EnterNewLife(name));
             Frames(3);
         }
 
