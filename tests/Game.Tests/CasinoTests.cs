@@ -17,10 +17,7 @@ namespace Game.Tests
         /// <summary>A new life with its main tutorial skipped, the day clock stopped so no month settles at the table.</summary>
         static void StartLife()
         {
-            NewLife();
-            Assert.True(RunUntil(() => GameObject.Find("Canvas/TUTORIAL_PANEL"), 5f));
-            Find<TutorialProty>("Canvas/TUTORIAL_PANEL").OnClickSkip();
-            Frames(2);
+            Play();
             Player.PauseGame();
         }
 
@@ -42,15 +39,6 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Host.ActiveScene == "Scenes/BlackScene", 2f));
             Frames(3);
             return Find<BlackJackManager>("BlackJackManager");
-        }
-
-        /// <summary>A player's tap: the button must be shown and enabled.</summary>
-        static void Tap(GameObject go)
-        {
-            Assert.True(go, "button not found");
-            Button button = go.GetComponent<Button>();
-            Assert.True(go.activeInHierarchy && button.interactable, go.name + " cannot be tapped");
-            button.onClick.Invoke();
         }
 
         static void Tap(string path)

@@ -88,14 +88,14 @@ namespace Game.Tests
         {
             Play();
             Player.UpdateLessonID(1);
-            EndMonth();
+            PassLastDay();
             Assert.Equal(10000 + StarterNet - 200, Player._curMoney);
             Assert.Equal(1, Player._lessonedMonth);
             Assert.Contains(string.Format(Tools.GetLang(16), 200), MonthlyLines());
             Assert.Contains(string.Format(Tools.GetLang(18), 1, 3), MonthlyLines());
 
-            EndMonth();
-            EndMonth();
+            PassLastDay();
+            PassLastDay();
             Assert.Equal(new List<int> { 1 }, Player._lessonLearned);
             Assert.Equal(0, Player._curLessonID);
             Assert.Equal(0, Player._lessonedMonth);
@@ -105,7 +105,7 @@ namespace Game.Tests
             Player.UpdateHomeID(3);
             Player.UpdateLessonID(2);
             Player.UpdateMoney(800);
-            EndMonth();
+            PassLastDay();
             Assert.Equal(100, Player._curMoney);
             Assert.Equal(0, Player._curLessonID);
             Assert.Equal(0, Player._lessonedMonth);
@@ -132,7 +132,7 @@ namespace Game.Tests
             Player.UpdateRelateID(1);
             Player.UpdateMoney(1000);
 
-            EndMonth();
+            PassLastDay();
             Assert.Equal(0, Player._curMoney);
             Assert.True(Player._isGoingToBreakOut);
             Assert.Equal(4, Player._curHomeID);
@@ -141,15 +141,15 @@ namespace Game.Tests
             warning.OnClickClose();
 
             Player.UpdateMoney(20000);
-            EndMonth();
+            PassLastDay();
             Assert.Equal(20000 + 3000 - 9000 - 200 - 300, Player._curMoney);
             Assert.False(Player._isGoingToBreakOut);
 
             Player.UpdateMoney(0);
-            EndMonth();
+            PassLastDay();
             Assert.True(Player._isGoingToBreakOut);
             ShownNotice().OnClickClose();
-            EndMonth();
+            PassLastDay();
             Assert.False(Player._isGoingToBreakOut);
             Assert.Equal(0, Player._curMoney);
             Assert.Equal(new[] { 1, 1, 1, 0, 0 }, new[] { Player._curHomeID, Player._curDietID, Player._curWorkID, Player._curVehicleID, Player._curRelateID });
@@ -163,14 +163,14 @@ namespace Game.Tests
             Play();
             // Each ending only asks for the game-over scene; it loads at the end of the next frame.
             Player.UpdateHealth(0.5f);
-            EndMonth();
+            PassLastDay();
             Assert.Equal(GameOverType.HealthLack, Player._curGameOverType);
             Assert.Equal(1, Player._isFinished);
 
             Player.UpdateHealth(100);
             Player.UpdateHappiness(0.5f);
             Player._isPersidentArchive = true;
-            EndMonth();
+            PassLastDay();
             Assert.Equal(GameOverType.HappinessLackButWorth, Player._curGameOverType);
 
             Player.UpdateHappiness(100);
@@ -178,7 +178,7 @@ namespace Game.Tests
             Player._curAge = 99;
             Player._curMonth = 12;
             long money = Player._curMoney;
-            EndMonth();
+            PassLastDay();
             Assert.Equal(GameOverType.LifeLack, Player._curGameOverType);
             Assert.Equal(100, Player._curAge);
             Assert.Equal(money, Player._curMoney);
@@ -195,7 +195,7 @@ namespace Game.Tests
             Player.UpdateRelate(60);
             Player.UpdateHealth(45);
             Player.UpdateHappiness(25);
-            EndMonth();
+            PassLastDay();
             Near(45 - (100 / 45.0 / 16 + 0.6 + 1 / 3.0), Player._healthPoint);
             Near(25 - (100 / 25.0 / 16 + 100 / 60.0 * (0.6 + 1 / 3.0)), Player._happinessPoint);
             Assert.Equal(new[] { (NoticeExeType.RecoverHappiness, NoticeType.Select), (NoticeExeType.RecoverHealth, NoticeType.Notice) },
@@ -206,14 +206,14 @@ namespace Game.Tests
             Player.UpdateHealth(100);
             Player.UpdateHappiness(100);
             Player.UpdateRelate(1);
-            EndMonth();
+            PassLastDay();
             Assert.Equal(0, Player._curRelateID);
             Assert.DoesNotContain(Player._pushList, p => p.noticeExeType == NoticeExeType.RecoverRelate);
             Assert.Contains(GameSaveTool.GetInstance().GetRelateInfo(1).name, LogLine(0));
 
             // After a breakup every loss of work type 1 is 1.3 times as large.
             Player.UpdateHealth(100);
-            EndMonth();
+            PassLastDay();
             Near(100 - (3 / 16.0 + 0.6 + 1 / 3.0) * 1.3, Player._healthPoint);
             NoErrors();
         }
@@ -415,7 +415,7 @@ namespace Game.Tests
             Player.UpdateMoney(0);
             Player.UpdateHappiness(40);
             Player.UpdateHealth(20);
-            EndMonth();
+            PassLastDay();
             // Enough for the fun list.
             Player.UpdateMoney(1000);
 
@@ -496,7 +496,7 @@ namespace Game.Tests
             // The first block done; after Courier (5) comes Taxi driver, the first job asking a partner.
             Player._tutorialArcheved = 6;
             Player.UpdateWorkID(5);
-            EndMonth();
+            PassLastDay();
             Frames(1);
             TutorialProty step = Find<TutorialProty>("Canvas/TUTORIAL_PANEL");
             Assert.Equal(7, step.Index);
@@ -533,24 +533,15 @@ namespace Game.Tests
             Assert.Equal(new[] { 1, 1, 1 }, new[] { Player._curHomeID, Player._curWorkID, Player._curDietID });
 
             Player.UpdateWorkID(5);
-            EndMonth();
+            PassLastDay();
             Frames(1);
             Assert.False(GameObject.Find("Canvas/TUTORIAL_PANEL"));
             Assert.False(Player._isTutorialing);
             NoErrors();
         }
 
-        /// <summary>A new life in the main scene, the tutorial skipped and the clock running.</summary>
-        static void Play()
-        {
-            NewLife();
-            Assert.True(RunUntil(() => GameObject.Find("Canvas/TUTORIAL_PANEL") != null, 4f));
-            Find<TutorialProty>("Canvas/TUTORIAL_PANEL").OnClickSkip();
-            Frames(2);
-        }
-
         /// <summary>The month's last day passes.</summary>
-        static void EndMonth()
+        static void PassLastDay()
         {
             Player._curTime.day = Tools.getMaxDayOfTheMonth(Player._curTime);
             Player.AddADay();
@@ -565,13 +556,6 @@ namespace Game.Tests
         static void RunToDay(int day)
         {
             Assert.True(RunUntil(() => Player._currentDay >= day, day - Player._currentDay + 1f));
-        }
-
-        /// <summary>Taps a button the way a player can: only when it shows and is enabled.</summary>
-        static void Tap(Button button)
-        {
-            Assert.True(button.gameObject.activeInHierarchy && button.interactable, button.name + " cannot be tapped");
-            button.onClick.Invoke();
         }
 
         /// <summary>Takes a career row: the item shows and the list closes.</summary>

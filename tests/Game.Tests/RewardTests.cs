@@ -16,36 +16,10 @@ namespace Game.Tests
     {
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-        /// <summary>A new life with its tutorial skipped, as a player who skips it has.</summary>
-        static void Play()
-        {
-            NewLife();
-            Assert.True(RunUntil(() => GameObject.Find("Canvas/TUTORIAL_PANEL"), 5f));
-            Find<TutorialProty>("Canvas/TUTORIAL_PANEL").OnClickSkip();
-            Frames(2);
-        }
-
         /// <summary>Stops the day clock so no month settlement moves the money under test.</summary>
         static void HoldClock()
         {
             Player.PauseGame();
-        }
-
-        static void EndMonth()
-        {
-            int month = Player._curTime.month;
-            while (Player._curTime.month == month)
-            {
-                Player.AddADay();
-            }
-            Frames(2);
-        }
-
-        /// <summary>A player's tap: only a shown, enabled button takes it.</summary>
-        static void Tap(Button button)
-        {
-            Assert.True(button.gameObject.activeInHierarchy && button.interactable, button.name + " cannot be tapped");
-            button.onClick.Invoke();
         }
 
         static void WaitForAd()

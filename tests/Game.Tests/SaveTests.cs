@@ -17,14 +17,6 @@ namespace Game.Tests
             return Path.Combine(Application.persistentDataPath, "JSON_SAVE_FILE" + fileID + ".json");
         }
 
-        /// <summary>Ends the tutorial with its Skip button, as a player who skips it does.</summary>
-        static void SkipTutorial()
-        {
-            Assert.True(RunUntil(() => GameObject.Find("Canvas/TUTORIAL_PANEL"), 5f));
-            Find<TutorialProty>("Canvas/TUTORIAL_PANEL").OnClickSkip();
-            Frames(2);
-        }
-
         /// <summary>The components of a list's rows, top to bottom.</summary>
         static List<T> Rows<T>(Transform content) where T : Component
         {

@@ -17,10 +17,7 @@ namespace Game.Tests
         /// </summary>
         static void EnterMarket(bool tutorialDone)
         {
-            NewLife();
-            Assert.True(RunUntil(() => GameObject.Find("Canvas/TUTORIAL_PANEL"), 5f));
-            Find<TutorialProty>("Canvas/TUTORIAL_PANEL").OnClickSkip();
-            Frames(2);
+            Play();
             // The first of the month, so no month settles while a test trades.
             Player._curTime.day = 1;
             if (tutorialDone)
@@ -30,15 +27,6 @@ namespace Game.Tests
             Find<eventPanel>("Canvas/PanelEvent").OnClickGamb();
             Assert.True(RunUntil(() => Host.ActiveScene == "Scenes/StockScene", 2f));
             Frames(3);
-        }
-
-        /// <summary>A player's tap: the button must be shown and enabled.</summary>
-        static void Tap(GameObject go)
-        {
-            Assert.True(go, "button not found");
-            Button button = go.GetComponent<Button>();
-            Assert.True(go.activeInHierarchy && button.interactable, go.name + " cannot be tapped");
-            button.onClick.Invoke();
         }
 
         /// <summary>The live descendant of `root` with this name, or null.</summary>

@@ -5,6 +5,7 @@ using System.Reflection;
 using Example;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -91,6 +92,47 @@ namespace Game.Tests
         {
             Assert.True(Program.EnterNewLife(name));
             Frames(3);
+        }
+
+        /// <summary>Ends the tutorial with its Skip button, as a player who skips it does.</summary>
+        protected static void SkipTutorial()
+        {
+            Assert.True(RunUntil(() => GameObject.Find("Canvas/TUTORIAL_PANEL"), 5f));
+            Find<TutorialProty>("Canvas/TUTORIAL_PANEL").OnClickSkip();
+            Frames(2);
+        }
+
+        /// <summary>A new life in the main scene, its tutorial skipped and the clock running.</summary>
+        protected static void Play()
+        {
+            NewLife();
+            SkipTutorial();
+        }
+
+        /// <summary>A player's tap: only a shown, enabled button takes it.</summary>
+        protected static void Tap(Component target)
+        {
+            Assert.True(target, "button not found");
+            Button button = target.GetComponent<Button>();
+            Assert.True(button.gameObject.activeInHierarchy && button.interactable, target.name + " cannot be tapped");
+            button.onClick.Invoke();
+        }
+
+        protected static void Tap(GameObject go)
+        {
+            Assert.True(go, "button not found");
+            Tap(go.transform);
+        }
+
+        /// <summary>Game days pass until the month changes.</summary>
+        protected static void EndMonth()
+        {
+            int month = Player._curTime.month;
+            while (Player._curTime.month == month)
+            {
+                Player.AddADay();
+            }
+            Frames(2);
         }
 
         protected static bool RunUntil(Func<bool> done, float seconds)
