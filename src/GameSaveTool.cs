@@ -38,7 +38,7 @@ public class GameSaveTool
     public Dictionary<int, ParkEventCell> _parkEventDict = new Dictionary<int, ParkEventCell>();
     public Dictionary<int, int> _parkEventChanceDict = new Dictionary<int, int>();
     public Dictionary<int, SignInCell> _signIdDict = new Dictionary<int, SignInCell>();
-    Dictionary<int, StockCell> _stockDict = new Dictionary<int, StockCell>();
+    public Dictionary<int, StockCell> _stockDict = new Dictionary<int, StockCell>();
     Dictionary<int, string> _langDict = new Dictionary<int, string>();
     Dictionary<int, string> _tutorialDict = new Dictionary<int, string>();
     bool _isConfigRead;
@@ -80,82 +80,46 @@ public class GameSaveTool
         _isConfigRead = true;
         _isConfigChinese = _isChinese;
 
-        _workDict.Clear();
-        foreach (WorkCell cell in ReadTable<WorkCell>("work", _isChinese))
-        {
-            _workDict.Add(cell.id, cell);
-        }
-        _homeDict.Clear();
-        foreach (HomeCell cell in ReadTable<HomeCell>("home", _isChinese))
-        {
-            _homeDict.Add(cell.id, cell);
-        }
-        _dietDict.Clear();
-        foreach (DietCell cell in ReadTable<DietCell>("diet", _isChinese))
-        {
-            _dietDict.Add(cell.id, cell);
-        }
-        _relateDict.Clear();
-        foreach (RelateCell cell in ReadTable<RelateCell>("relate", _isChinese))
-        {
-            _relateDict.Add(cell.id, cell);
-        }
-        _vehicleDict.Clear();
-        foreach (VehicleCell cell in ReadTable<VehicleCell>("vehicle", _isChinese))
-        {
-            _vehicleDict.Add(cell.id, cell);
-        }
-        _lessonDict.Clear();
-        foreach (LessonCell cell in ReadTable<LessonCell>("lesson", _isChinese))
-        {
-            _lessonDict.Add(cell.id, cell);
-        }
-        ReadActives(_sportsDict, "sports");
-        ReadActives(_enterDict, "enter");
-        ReadActives(_socialDict, "social");
-        _shopGoodsDict.Clear();
-        foreach (ShopGoodsCell cell in ReadTable<ShopGoodsCell>("shopGoods", _isChinese))
-        {
-            _shopGoodsDict.Add(cell.id, cell);
-        }
-        _parkEventDict.Clear();
-        foreach (ParkEventCell cell in ReadTable<ParkEventCell>("parkEvent", _isChinese))
-        {
-            _parkEventDict.Add(cell.id, cell);
-        }
+        Fill(_workDict, "work", _isChinese, cell => cell.id);
+        Fill(_homeDict, "home", _isChinese, cell => cell.id);
+        Fill(_dietDict, "diet", _isChinese, cell => cell.id);
+        Fill(_relateDict, "relate", _isChinese, cell => cell.id);
+        Fill(_vehicleDict, "vehicle", _isChinese, cell => cell.id);
+        Fill(_lessonDict, "lesson", _isChinese, cell => cell.id);
+        Fill(_sportsDict, "sports", _isChinese, cell => cell.id);
+        Fill(_enterDict, "enter", _isChinese, cell => cell.id);
+        Fill(_socialDict, "social", _isChinese, cell => cell.id);
+        Fill(_shopGoodsDict, "shopGoods", _isChinese, cell => cell.id);
+        Fill(_parkEventDict, "parkEvent", _isChinese, cell => cell.id);
+        Fill(_signIdDict, "signIn", true, cell => cell.day);
+        Fill(_stockDict, "stock", true, cell => cell.id);
         _parkEventChanceDict.Clear();
         foreach (ParkChanceCell cell in ReadTable<ParkChanceCell>("parkEventChance", true))
         {
             _parkEventChanceDict.Add(cell.groupIndex, cell.chance);
         }
-        _signIdDict.Clear();
-        foreach (SignInCell cell in ReadTable<SignInCell>("signIn", true))
+        ReadTexts(_langDict, "lang");
+        ReadTexts(_tutorialDict, "tutorial");
+    }
+
+    /// <summary>
+    /// Refills dict in place, in file order, keyed as the table's rows are looked up.
+    /// </summary>
+    void Fill<T>(Dictionary<int, T> dict, string name, bool isChinese, Func<T, int> key)
+    {
+        dict.Clear();
+        foreach (T cell in ReadTable<T>(name, isChinese))
         {
-            _signIdDict.Add(cell.day, cell);
-        }
-        _stockDict.Clear();
-        foreach (StockCell cell in ReadTable<StockCell>("stock", true))
-        {
-            _stockDict.Add(cell.id, cell);
-        }
-        _langDict.Clear();
-        foreach (LangCell cell in ReadTable<LangCell>("lang", _isChinese))
-        {
-            _langDict.Add(cell.id, cell.text);
-        }
-        _tutorialDict.Clear();
-        foreach (LangCell cell in ReadTable<LangCell>("tutorial", _isChinese))
-        {
-            _tutorialDict.Add(cell.id, cell.text);
+            dict.Add(key(cell), cell);
         }
     }
 
-    void ReadActives(Dictionary<int, ActiveCell> dict, string name)
+    void ReadTexts(Dictionary<int, string> dict, string name)
     {
         dict.Clear();
-        foreach (ActiveCell cell in ReadTable<ActiveCell>(name, _isChinese))
+        foreach (LangCell cell in ReadTable<LangCell>(name, _isChinese))
         {
-            dict.Add(cell.id, cell);
+            dict.Add(cell.id, cell.text);
         }
     }
 

@@ -76,21 +76,22 @@ public class SaveFileIndex
     {
         _isMusicOn = isOn;
         Save();
-        GameObject musicObj = GameObject.Find("BackGroundMusic");
-        if (musicObj)
-        {
-            musicObj.GetComponent<AudioSource>().mute = !isOn;
-        }
+        Mute("BackGroundMusic", !isOn);
     }
 
     public void SetAudioAble(bool isOn)
     {
         _isAudioOn = isOn;
         Save();
-        GameObject audioObj = GameObject.Find("AudioSystem");
-        if (audioObj)
+        Mute("AudioSystem", !isOn);
+    }
+
+    void Mute(string sourceName, bool isMute)
+    {
+        GameObject source = GameObject.Find(sourceName);
+        if (source)
         {
-            audioObj.GetComponent<AudioSource>().mute = !isOn;
+            source.GetComponent<AudioSource>().mute = isMute;
         }
     }
 

@@ -7,13 +7,10 @@ using UnityEngine;
 public class StockSaves
 {
     static StockSaves _instance;
-    List<StockCell> _stockCells;
     List<StockFile> _stockFiles;
 
     StockSaves()
     {
-        string json = Tools.ReadFile(Tools.getJsonConfigPath("stock", true), false);
-        _stockCells = JsonUtility.FromJson<ConfigTable<StockCell>>(json).data;
         _stockFiles = GetDefaultStockSaves();
     }
 
@@ -35,7 +32,7 @@ public class StockSaves
     public List<StockFile> GetDefaultStockSaves()
     {
         List<StockFile> stockFiles = new List<StockFile>();
-        foreach (StockCell cell in _stockCells)
+        foreach (StockCell cell in GameSaveTool.GetInstance()._stockDict.Values)
         {
             stockFiles.Add(new StockFile { id = cell.id, currentPrice = cell.price, purchaseAmount = 0 });
         }
