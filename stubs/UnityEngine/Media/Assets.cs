@@ -1,9 +1,11 @@
 // Stand-in for UnityEngine.Resources, Sprite, Texture2D, TextureFormat, AudioClip and
 // ScreenCapture: the art is missing, so every load answers a blank asset. Unity does not run here.
 using System;
+using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using System.IO.Hashing;
 
 namespace UnityEngine
 {
@@ -104,16 +106,14 @@ namespace UnityEngine
     /// <summary>Writes a black RGB PNG of a given size.</summary>
     static class BlankPng
     {
-        static readonly uint[] crcTable = MakeCrcTable();
-
         public static byte[] Encode(int width, int height)
         {
             MemoryStream png = new MemoryStream();
             png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
 
             byte[] header = new byte[13];
-            PutInt(header, 0, (uint)width);
-            PutInt(header, 4, (uint)height);
+            BinaryPrimitives.WriteUInt32BigEndian(header, (uint)width);
+            BinaryPrimitives.WriteUInt32BigEndian(header.AsSpan(4), (uint)height);
             header[8] = 8;  // bits per sample
             header[9] = 2;  // RGB
             WriteChunk(png, "IHDR", header);
@@ -142,44 +142,11 @@ namespace UnityEngine
             data.CopyTo(typeAndData, 4);
 
             byte[] number = new byte[4];
-            PutInt(number, 0, (uint)data.Length);
+            BinaryPrimitives.WriteUInt32BigEndian(number, (uint)data.Length);
             png.Write(number);
             png.Write(typeAndData);
-            PutInt(number, 0, Crc(typeAndData));
+            BinaryPrimitives.WriteUInt32BigEndian(number, Crc32.HashToUInt32(typeAndData));
             png.Write(number);
-        }
-
-        static void PutInt(byte[] bytes, int at, uint value)
-        {
-            bytes[at] = (byte)(value >> 24);
-            bytes[at + 1] = (byte)(value >> 16);
-            bytes[at + 2] = (byte)(value >> 8);
-            bytes[at + 3] = (byte)value;
-        }
-
-        static uint Crc(byte[] bytes)
-        {
-            uint crc = 0xFFFFFFFF;
-            foreach (byte b in bytes)
-            {
-                crc = crcTable[(crc ^ b) & 0xFF] ^ (crc >> 8);
-            }
-            return crc ^ 0xFFFFFFFF;
-        }
-
-        static uint[] MakeCrcTable()
-        {
-            uint[] table = new uint[256];
-            for (uint n = 0; n < 256; n++)
-            {
-                uint c = n;
-                for (int k = 0; k < 8; k++)
-                {
-                    c = (c & 1) != 0 ? 0xEDB88320 ^ (c >> 1) : c >> 1;
-                }
-                table[n] = c;
-            }
-            return table;
         }
     }
 }
