@@ -56,27 +56,12 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>The log: messages go to stdout, warnings and errors to stderr.</summary>
+    /// <summary>The log: messages go to stdout.</summary>
     public static class Debug
     {
         public static void Log(object message)
         {
             Console.WriteLine(message);
-        }
-
-        public static void LogWarning(object message)
-        {
-            Console.Error.WriteLine(message);
-        }
-
-        public static void LogError(object message)
-        {
-            Console.Error.WriteLine(message);
-        }
-
-        public static void LogException(Exception exception)
-        {
-            Console.Error.WriteLine(exception);
         }
     }
 }
