@@ -19,7 +19,7 @@ namespace Game.Tests
     {
         // Job 1: the logo waits 2 s, then the start menu greys Continue when nothing is saved.
         [Fact]
-        public void Launch_ShowsStartMenuAfterTwoSeconds_ContinueGreyedWithoutSave()
+        public void LaunchShowsStartMenuAfterTwoSecondsContinueGreyedWithoutSave()
         {
             startScene start = OpenStartMenu();
 
@@ -33,7 +33,7 @@ namespace Game.Tests
 
         // With a save, Start and Continue swap places, Continue works, and the saved language is used.
         [Fact]
-        public void Launch_WithSave_SwapsStartAndContinue_InSavedLanguage()
+        public void LaunchWithSaveSwapsStartAndContinueInSavedLanguage()
         {
             File.WriteAllText(Path.Combine(SaveFolder, "JSON_SAVE_INDEX.json"),
                 "{\"files\":[{\"name\":\"Old\",\"fileID\":0}],\"fileIDCount\":1,\"isMusicOn\":true,\"isAudioOn\":true,\"isChinese\":0}");
@@ -51,7 +51,7 @@ namespace Game.Tests
         // Job 26: each sound call plays its own clip; turning sound or music off mutes its source,
         // in the menu and at the blackjack table.
         [Fact]
-        public void Audio_EachCallPlaysItsClip_UntilSoundIsOff()
+        public void AudioEachCallPlaysItsClipUntilSoundIsOff()
         {
             Boot();
             AudioSystem audio = Find<AudioSystem>("AudioSystem");
@@ -97,7 +97,7 @@ namespace Game.Tests
 
         // CreateBGM runs at every LogoScene: a second launch keeps the first lasting managers.
         [Fact]
-        public void Audio_SecondLaunch_KeepsOneOfEachLastingManager()
+        public void AudioSecondLaunchKeepsOneOfEachLastingManager()
         {
             Boot();
             AudioSystem audio = Find<AudioSystem>("AudioSystem");
@@ -121,7 +121,7 @@ namespace Game.Tests
         // Job 27: a tall screen whose device cannot tell counts as notched; the main camera leaves
         // the top strip, the dice table and the blackjack table shift their parts.
         [Fact]
-        public void ScreenFitting_TallScreen_GetsItsOffsets()
+        public void ScreenFittingTallScreenGetsItsOffsets()
         {
             Screen.height = 2340;
             LaunchAnsweringNotch("DontKnowHasNotchOrNot");
@@ -145,7 +145,7 @@ namespace Game.Tests
         // A plain 16:9 screen is left alone unless the device reports a notch; the damn line stays
         // on top except in the tutorial or the park; a split panel halves its height.
         [Fact]
-        public void ScreenFitting_PlainScreen_LeftAlone_AndLayoutRules()
+        public void ScreenFittingPlainScreenLeftAloneAndLayoutRules()
         {
             LaunchAnsweringNotch("DontKnowHasNotchOrNot");
 
@@ -184,7 +184,7 @@ namespace Game.Tests
 
         // Job 28: the example graphs hand their data to the pie and function graphs.
         [Fact]
-        public void Graphs_ReceiveTheirData()
+        public void GraphsReceiveTheirData()
         {
             GameObject go = new GameObject("Graphs");
             PieGraphExample pie = go.AddComponent<PieGraphExample>();
@@ -204,7 +204,7 @@ namespace Game.Tests
         // Tree nodes: adding sets parent and depth down the subtree, moving leaves the old parent,
         // nodes are found by name and depth, and removing takes out that very node.
         [Fact]
-        public void Tree_AddsFindsAndRemovesChildren()
+        public void TreeAddsFindsAndRemovesChildren()
         {
             UITreeData root = new UITreeData("root");
             UITreeData a = new UITreeData("a");
@@ -230,7 +230,7 @@ namespace Game.Tests
 
         // Job 29: the test scene's game-over button jumps to that ending.
         [Fact]
-        public void TestScene_GameOverJump_ShowsThatEnding()
+        public void TestSceneGameOverJumpShowsThatEnding()
         {
             Boot();
             TestJson test = new GameObject("TestJson").AddComponent<TestJson>();
@@ -247,7 +247,7 @@ namespace Game.Tests
 
         // TestJson writes Test.json and reads it back; TestScript adds a row to its list.
         [Fact]
-        public void TestScene_JsonSavedAndReadBack_RowAdded()
+        public void TestSceneJsonSavedAndReadBackRowAdded()
         {
             TestJson test = new GameObject("TestJson").AddComponent<TestJson>();
             string path = Path.Combine(SaveFolder, "Test.json");
@@ -274,7 +274,7 @@ namespace Game.Tests
 
         // The loading test scene reads the config, shows it is ready, and only then opens the main scene.
         [Fact]
-        public void TestScene_Loading_ReadsConfigBeforeMainScene()
+        public void TestSceneLoadingReadsConfigBeforeMainScene()
         {
             Boot();
             TestLoadingScript loading = new GameObject("Loading").AddComponent<TestLoadingScript>();
