@@ -49,15 +49,6 @@ public class LessonTipsExtra : Singleton<LessonTipsExtra>
         }
         _shownFlags |= (int)type;
 
-        NoticeParamer paramer = new NoticeParamer
-        {
-            content         = content,
-            title           = GameSaveTool.GetInstance()._isChinese ? "小贴士" : "Tips",
-            titlePath       = "mainScene/btnLesson",
-            noticeType      = NoticeType.Notice,
-            noticeExeType   = NoticeExeType.None,
-            noticeSubType   = NoticeSubExeType.None
-        };
-        PlayerData.GetInstance().PushNotice(paramer);
+        LessonTipsManager.PushTip(GameSaveTool.GetInstance()._isChinese ? "小贴士" : "Tips", content);
     }
 }

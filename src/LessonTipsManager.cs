@@ -38,10 +38,18 @@ public class LessonTipsManager : Singleton<LessonTipsManager>
                 content = isChinese ? "属性增益开放了，点“属性增益”提升能力。" : "Ability upgrade is open: tap it to grow stronger.";
                 break;
         }
+        PushTip(isChinese ? "新玩法" : "New", content);
+    }
+
+    /// <summary>
+    /// Queues a tip as a plain notice under the lesson icon.
+    /// </summary>
+    public static void PushTip(string title, string content)
+    {
         NoticeParamer paramer = new NoticeParamer
         {
             content         = content,
-            title           = isChinese ? "新玩法" : "New",
+            title           = title,
             titlePath       = "mainScene/btnLesson",
             noticeType      = NoticeType.Notice,
             noticeExeType   = NoticeExeType.None,
