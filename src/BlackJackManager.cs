@@ -236,6 +236,10 @@ public class BlackJackManager : MonoBehaviour
     /// </summary>
     IEnumerator Surrend()
     {
+        _canSurrend = false;
+        _canHit = false;
+        _canStand = false;
+
         yield return new WaitForSeconds(0.5f);
         StartCoroutine(ShowEnd(EndsType.BankWin, true));
     }

@@ -1,13 +1,10 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Persistent manager that tells, once each, that a job has opened a side game.
+/// Persistent manager that tells that a job has opened a side game, when PlayerData.CheckNewPartLesson finds the tip due.
 /// </summary>
 public class LessonTipsManager : Singleton<LessonTipsManager>
 {
-    List<LessonType> _shownTips = new List<LessonType>();
-
     void Start()
     {
         DontDestroyOnLoad(gameObject);
@@ -15,12 +12,6 @@ public class LessonTipsManager : Singleton<LessonTipsManager>
 
     public void ShowLessonTips(LessonType type)
     {
-        if (_shownTips.Contains(type))
-        {
-            return;
-        }
-        _shownTips.Add(type);
-
         bool isChinese = GameSaveTool.GetInstance()._isChinese;
         string content = string.Empty;
         switch (type)

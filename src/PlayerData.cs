@@ -159,6 +159,7 @@ public class PlayerData
 	{
 		StockSaves.GetInstance().ResetLatestStock();
 		SelectCDManager.GetInstance ().ResetCoolDown ();
+		_isPersidentArchive = false;
 		string filePath = GetSaveFilePath ();
 		if (File.Exists (filePath)) {
 			string data = Tools.ReadFile(filePath, true);

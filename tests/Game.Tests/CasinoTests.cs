@@ -272,8 +272,13 @@ namespace Game.Tests
             }));
             // 19 against 19 gives the stake back.
             Assert.Equal(0, Round(new[] { 9, 8 }, new[] { 9, 8 }, () => Tap("Canvas/PanelGame/btnStand")));
-            // Surrender on 16 keeps half.
-            Assert.Equal(-50, Round(new[] { 9, 5 }, new[] { 9, 7 }, () => Tap("Canvas/PanelGame/btnSurrend")));
+            // Surrender on 16 keeps half, and Hit, Stand and Surrender go dead at once.
+            Assert.Equal(-50, Round(new[] { 9, 5 }, new[] { 9, 7 }, () =>
+            {
+                Tap("Canvas/PanelGame/btnSurrend");
+                Frames(5);
+                Assert.False(Find<Button>("Canvas/PanelGame/btnStand").interactable || Find<Button>("Canvas/PanelGame/btnHit").interactable || Find<Button>("Canvas/PanelGame/btnSurrend").interactable);
+            }));
             // A hit of K on 16 busts.
             Assert.Equal(-100, Round(new[] { 9, 5 }, new[] { 9, 7 }, () =>
             {

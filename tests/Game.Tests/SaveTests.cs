@@ -34,16 +34,6 @@ namespace Game.Tests
             SkipTutorial();
         }
 
-        /// <summary>The in-game menu's Exit, back to the start menu.</summary>
-        static void ExitToStart()
-        {
-            Find<hudPanel>("Canvas/HUD_PANEL_NAME").onClickMenu();
-            Frames(1);
-            GameObject.Find("Canvas").GetComponentInChildren<PanelExtra>().OnClickExit();
-            Assert.True(RunUntil(() => Host.ActiveScene == "Scenes/StartScene", 5f));
-            Frames(2);
-        }
-
         /// <summary>The start menu's Continue: the saves list and its rows, top to bottom.</summary>
         static List<fileProty> OpenSavesList()
         {
@@ -366,6 +356,11 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Player._curTime.day != today.day, 5f));
             Assert.Equal(38, Player._curWorkID);
             Assert.Equal("Scenes/MainScene", Host.ActiveScene);
+
+            // The next life in the same run is no president, from its first save on.
+            ExitToStart();
+            EnterNewLife("Next");
+            Assert.Equal(0, SaveFileIndex.GetInstance()._fileIndex[1].isPersident);
             NoErrors();
         }
 

@@ -94,6 +94,16 @@ namespace Game.Tests
             Frames(3);
         }
 
+        /// <summary>The in-game menu's Exit, back to the start menu.</summary>
+        protected static void ExitToStart()
+        {
+            Find<hudPanel>("Canvas/HUD_PANEL_NAME").onClickMenu();
+            Frames(1);
+            GameObject.Find("Canvas").GetComponentInChildren<PanelExtra>().OnClickExit();
+            Assert.True(RunUntil(() => Host.ActiveScene == "Scenes/StartScene", 5f));
+            Frames(2);
+        }
+
         /// <summary>Ends the tutorial with its Skip button, as a player who skips it does.</summary>
         protected static void SkipTutorial()
         {
