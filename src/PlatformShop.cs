@@ -12,6 +12,7 @@ public class PlatformShop : MonoBehaviour {
     }
 
 	public void Report(long money) {
+        GetJo().Call("Report", money);
     }
 
 	AndroidJavaObject GetJo() {
@@ -35,6 +36,7 @@ public class PlatformShop : MonoBehaviour {
 	}
 
 	public void ReportWhenPrSuc(int age) {
+        GetJo().Call("ReportWhenPrSuc", age);
     }
 
 	#region 弹评价框
@@ -44,6 +46,9 @@ public class PlatformShop : MonoBehaviour {
 		string desc = bChinese ? "如果您喜欢这个游戏，请留下你们的意见。" : "If you like our game,please leave us a review and you will get 500 coins.";
 		string BtnComment = bChinese ? "现在去评论（500金币）" : "Write Now (500 coins)";
 		string BtnNext = bChinese ? "残忍地拒绝" : "Remind me tomorrow";
+		// CommentOver resumes the game.
+		PlayerData.GetInstance().PauseGame();
+		GetJo().Call("ShowComment", desc, BtnComment, BtnNext);
 	}
 
 

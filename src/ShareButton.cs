@@ -47,5 +47,8 @@ public class ShareButton : MonoBehaviour {
 	}
 
 	public void FaceBookShare(string content){
+		AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		AndroidJavaObject jo = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+		jo.Call("FaceBookShare", content, gameObject.name);
 	}
 }

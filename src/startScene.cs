@@ -118,16 +118,23 @@ public class startScene : MonoBehaviour {
         GameSaveTool.GetInstance().ReadFileWithID(SaveFileIndex.GetInstance()._fileIDCount, fileName, LoginType.Local);
     }
 
+    AndroidJavaObject GetJo() {
+        AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        return unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+    }
+
     public void OnWeixinClick() {
         Tools.GetAudioSystem().PlayMenuAudio();
         string param = this.gameObject.name; //接收回调的物体名
         string funcName = "OnWeixinBack"; //回调方法名
+        GetJo().Call("OnWeixinClick", param, funcName);
     }
 
     public void OnFaceBookClick() {
         Tools.GetAudioSystem().PlayMenuAudio();
         string param = this.gameObject.name; //接收回调的物体名
         string funcName = "OnFaceBookBack"; //回调方法名
+        GetJo().Call("OnFaceBookClick", param, funcName);
     }
 
 

@@ -397,36 +397,31 @@ namespace Game.Tests
         }
         #endregion
 
-        #region Share, rating, notifications (job 25)
+        #region Share, rating, notifications, reports (job 25)
         [Fact]
-        public void SharePausesUntilItsCallbackRatingPaysAndMonthsNotify()
+        public void SharePausesUntilAnsweredRatingIsAskedAndMonthsAndTheEndAreReported()
         {
             Play();
-            Find<personPanel>("Canvas/PanelPerson").OnClickHistory();
+            Tap(GameObject.Find("Canvas/PanelPerson/btnHistory"));
             Frames(1);
             Tap(Find<Button>("Canvas/History/btnShare"));
-            Date date = Player._curTime;
-            Frames(60);
             Assert.True(Player._isGamePause);
-            Assert.Equal(date, Player._curTime);
-            AndroidBridge.SendMessage("btnShare", "OnShareSuccess", "");
+            Assert.Contains("FaceBookShare|经过不断的挑战与努力学习，我目前的职位是洗碗工,月薪达到了3000，我的人生目标是当上总统。你也可以来试一试哦|btnShare", AndroidBridge.Calls);
             Frames(1);
             Assert.False(Player._isGamePause);
-            Find<PanelHistory>("Canvas/History").OnClickBack();
+            Tap(GameObject.Find("Canvas/History/btnBack"));
             Frames(1);
 
-            // The rating prompt is due from day 420; "Comment" pays 500 and it is not asked again.
-            HoldClock();
+            // From day 420 the running clock asks for a rating and waits for the answer; the
+            // stand-in refuses, which pays nothing and holds the prompt for today.
             Player._currentDay = 420;
-            Player.AddADay();
-            Assert.False(GameSaveTool.GetInstance().IsTodayCommented());
             long money = Player._curMoney;
-            AndroidBridge.SendMessage("PlatformShop", "CommentOver", "Comment");
+            Assert.True(RunUntil(() => AndroidBridge.Calls.Contains("ShowComment|如果您喜欢这个游戏，请留下你们的意见。|现在去评论（500金币）|残忍地拒绝"), 3f));
+            Assert.True(Player._isGamePause);
             Frames(1);
-            Assert.Equal(money + 500, Player._curMoney);
+            Assert.False(Player._isGamePause);
             Assert.True(GameSaveTool.GetInstance().IsTodayCommented());
-            SetRecord("JSON_SAVE_RECORD_DATA.json", "refuseDate", Yesterday());
-            Assert.True(GameSaveTool.GetInstance().IsTodayCommented());
+            Assert.Equal(money, Player._curMoney);
 
             // Each month end sends the two notification texts to the native side.
             HoldClock();
@@ -435,21 +430,33 @@ namespace Game.Tests
             Player.UpdateRelateID(1);
             EndMonth();
             Assert.Contains("PushNotices|相亲对象正在合租房焦急地等待着你，请你在半小时内赶到。|未来的总统阁下，选举资金很是吃紧，快点去筹备点资金吧。", AndroidBridge.Calls);
+
+            // A life's end reports its money.
+            Player._healthPoint = 0.5f;
+            EndMonth();
+            Assert.Contains("Report|" + Player._curMoney, AndroidBridge.Calls);
             NoErrors();
         }
 
         [Fact]
-        public void RefusedRatingIsAskedAgainOnTheNextRealDay()
+        public void RefusedRatingIsAskedAgainOnTheNextRealDayAndACommentPaysOnce()
         {
             Play();
             HoldClock();
-            long money = Player._curMoney;
-            AndroidBridge.SendMessage("PlatformShop", "CommentOver", "Later");
+            Player._currentDay = 420;
+            Player.AddADay();
             Frames(1);
-            Assert.Equal(money, Player._curMoney);
             Assert.True(GameSaveTool.GetInstance().IsTodayCommented());
             SetRecord("JSON_SAVE_RECORD_DATA.json", "refuseDate", Yesterday());
             Assert.False(GameSaveTool.GetInstance().IsTodayCommented());
+
+            AndroidBridge.LeaveComment = true;
+            long money = Player._curMoney;
+            Player.AddADay();
+            Frames(1);
+            Assert.Equal(money + 500, Player._curMoney);
+            // Yesterday's refusal stays on record, yet the comment stops the prompt for good.
+            Assert.True(GameSaveTool.GetInstance().IsTodayCommented());
             NoErrors();
         }
         #endregion

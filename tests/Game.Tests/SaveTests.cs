@@ -88,6 +88,25 @@ namespace Game.Tests
             NoErrors();
         }
 
+        // Job 30. startScene.Start hides both buttons (HideWeChat), so their wired clicks are invoked
+        // as they stand rather than tapped.
+        [Fact]
+        public void SocialSignInStartsANewLifeUnderTheAnsweredNameTaggedWithItsService()
+        {
+            Boot();
+            Find<startScene>("StartScene").btnWeinxin.onClick.Invoke();
+            Assert.Contains("OnWeixinClick|StartScene|OnWeixinBack", AndroidBridge.Calls);
+            Assert.True(RunUntil(() => Host.ActiveScene == "Scenes/MainScene", 5f));
+            Assert.Equal(System.Environment.UserName, Player._name);
+            Assert.Equal((int)LoginType.WeChat, SaveFileIndex.GetInstance()._fileIndex[0].loginType);
+
+            ExitToStart();
+            Find<startScene>("StartScene").btnFaceBook.onClick.Invoke();
+            Assert.True(RunUntil(() => Host.ActiveScene == "Scenes/MainScene", 5f));
+            Assert.Equal((int)LoginType.FaceBook, SaveFileIndex.GetInstance()._fileIndex[1].loginType);
+            NoErrors();
+        }
+
         [Fact]
         public void SavesListShowsLivesNewestFirstAndGoReopensOne()
         {
@@ -349,6 +368,7 @@ namespace Game.Tests
             FileCell cell = SaveFileIndex.GetInstance()._fileIndex[0];
             Assert.Equal(0, cell.isFinish);
             Assert.Equal(1, cell.isPersident);
+            Assert.Contains("ReportWhenPrSuc|18", AndroidBridge.Calls);
 
             manager.OnClickContinue();
             Assert.True(RunUntil(() => Host.ActiveScene == "Scenes/MainScene", 5f));
@@ -401,8 +421,9 @@ namespace Game.Tests
             Assert.Equal("18", cards[1].txtAge.text);
             Assert.False(cards[1].txtRelate.gameObject.activeSelf);
 
-            panel.OnClickScreenShot();
+            Tap(panel.transform.Find("btnShot"));
             Frames(3);
+            Assert.False(panel.ImgShadow.activeSelf);
             string shot = Directory.GetFiles(camera, "*.png").Single();
             Assert.Equal(new byte[] { 0x89, 0x50, 0x4E, 0x47 }, File.ReadAllBytes(shot).Take(4));
             Assert.Contains(AndroidBridge.Calls, c => c.StartsWith("SendBroadCast|") && c.EndsWith(Path.GetFileName(shot)));

@@ -124,7 +124,7 @@ namespace Game.Tests
         public void ScreenFittingTallScreenGetsItsOffsets()
         {
             Screen.height = 2340;
-            LaunchAnsweringNotch("DontKnowHasNotchOrNot");
+            LaunchToNewLife();
 
             Assert.True(CheckNotch.Instance.IsNotch);
             Assert.Equal(new Rect(0f, 0f, 1f, 1f - 80f / 2340f), Find<Camera>("Main Camera").rect);
@@ -147,7 +147,7 @@ namespace Game.Tests
         [Fact]
         public void ScreenFittingPlainScreenLeftAloneAndLayoutRules()
         {
-            LaunchAnsweringNotch("DontKnowHasNotchOrNot");
+            LaunchToNewLife();
 
             Assert.False(CheckNotch.Instance.IsNotch);
             Assert.Equal(new Rect(0f, 0f, 1f, 1f), Find<Camera>("Main Camera").rect);
@@ -305,13 +305,11 @@ namespace Game.Tests
             return start;
         }
 
-        /// <summary>Launches, plays the native answer to the notch check, then starts a new life.</summary>
-        static void LaunchAnsweringNotch(string answer)
+        /// <summary>Launches, the device answering the notch check that it cannot tell, then starts a new life.</summary>
+        static void LaunchToNewLife()
         {
             Boot();
             Assert.Contains("CheckNotch", AndroidBridge.Calls);
-            AndroidBridge.SendMessage(CheckNotch.Instance.name, answer, "");
-            Frames(1);
             EnterNewLife();
         }
 

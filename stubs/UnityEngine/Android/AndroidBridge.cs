@@ -1,4 +1,4 @@
-// Stands in for the native Android side: the billing, ad, share and notch services the game's
+// Stands in for the native Android side: the billing, ad, share, rating, sign-in, report and notch services the game's
 // Java activity offers, reached through AndroidJavaClass/AndroidJavaObject, and the
 // UnitySendMessage callbacks they send back. Unity does not run here.
 using System.Collections.Generic;
@@ -13,6 +13,9 @@ namespace UnityEngine
 
         /// <summary>Whether purchases are paid; only a test sets it.</summary>
         public static bool PayPurchases;
+
+        /// <summary>Whether the rating prompt is answered "Comment" rather than refused; only a test sets it.</summary>
+        public static bool LeaveComment;
 
         static readonly List<string[]> queue = new List<string[]>();
 
@@ -42,6 +45,7 @@ namespace UnityEngine
             Calls.Clear();
             queue.Clear();
             PayPurchases = false;
+            LeaveComment = false;
         }
 
         // Answers as the native side would.
@@ -65,6 +69,25 @@ namespace UnityEngine
                     {
                         SendMessage("PlatformShop", "IAPFailed", "unpaid");
                     }
+                    break;
+                case "ShowComment":
+                    SendMessage("PlatformShop", "CommentOver", LeaveComment ? "Comment" : "Later");
+                    break;
+                case "FaceBookShare":
+                    SendMessage((string)args[1], "OnShareSuccess", "");
+                    break;
+                // The sign-in answers the asked method on the asked object with this machine's user name.
+                case "OnWeixinClick":
+                case "OnFaceBookClick":
+                    SendMessage((string)args[0], (string)args[1], System.Environment.UserName);
+                    break;
+                // The device cannot tell, so the game decides by the screen. The object is the one
+                // CreateBGM makes from the CheckNotch prefab.
+                case "CheckNotch":
+                    SendMessage("CheckNotch(Clone)", "DontKnowHasNotchOrNot", "");
+                    break;
+                case "SendBroadCast":
+                    SendMessage("History", "SaveScreenSuccess", "");
                     break;
             }
         }
