@@ -179,24 +179,34 @@ namespace Example
             blackJackButton.onClick.AddPersistentListener(blackJackButton.gameObject.AddComponent<BlackJackButton>().OnClickButton);
 
             Button videoButton = Btn(canvas, "BtnVideo", true);
-            videoButton.gameObject.AddComponent<Animator>();
+            Animator flip = videoButton.gameObject.AddComponent<Animator>();
             NewVideoButton video = videoButton.gameObject.AddComponent<NewVideoButton>();
             videoButton.onClick.AddPersistentListener(video.OnClickShowVideo);
+            // The button flips to its tips; the flip's clips call back as their animation events.
+            Set(video, "isAnimate", true);
+            flip.events["Flap"] = video.ShowBackTips;
+            flip.events["Back"] = video.HideBackTips;
             Set(video, "btnVideo", videoButton.GetComponent<btnGray>());
             Set(video, "PromotionProty", Promotion().gameObject);
             Set(video, "ChrismasProty", Promotion().gameObject);
             Set(video, "imgSell", Add<Image>(videoButton.transform, "imgSell", false));
             Set(video, "GoChrisMas", Go(videoButton.transform, "GoChrisMas", false));
 
-            // No code opens the lottery: it waits inactive until the player's menu shows it.
-            PanelLottery lottery = Add<PanelLottery>(canvas, "PanelLottery", false);
-            Set(lottery, "txtItems", Many<Text>(lottery.transform, "txtItem", 7));
-            Set(lottery, "btnCoin", Btn(lottery.transform, "btnCoin", lottery.OnClickCoin, true).GetComponent<btnGray>());
-            Set(lottery, "btnVideo", Btn(lottery.transform, "btnVideo", lottery.OnClickVideo, true).GetComponent<btnGray>());
-            Set(lottery, "ManagerProty", Prefab<LotteryManager>("LotteryManager").gameObject);
-            Btn(lottery.transform, "btnClose", lottery.OnClickClose);
+            Button lotteryButton = Btn(canvas, "BtnLottery");
+            LotteryButton lottery = lotteryButton.gameObject.AddComponent<LotteryButton>();
+            lotteryButton.onClick.AddPersistentListener(lottery.OnClickButton);
+            Set(lottery, "Panel", LotteryPanel().gameObject);
+            Set(lottery, "Parent", canvas);
+            Set(lottery, "txtTitle", Label(lotteryButton));
 
+            // In season the theme recolours the captions and dresses the real BlackJack and
+            // Future-market buttons.
             PanelSeason season = Add<PanelSeason>(canvas, "PanelSeason");
+            Set(season, "ColorText", Color.yellow);
+            Set(season, "ImageBlackJack", Resources.Load<Sprite>("season/btnBlackJack"));
+            Set(season, "ImageStock", Resources.Load<Sprite>("season/btnStock"));
+            Set(season, "ButtonBlackJack", blackJackButton.GetComponent<Image>());
+            Set(season, "ButtonStock", log.txtGambling.transform.parent.GetComponent<Image>());
             Set(season, "ImgLantern", Add<Image>(season.transform, "imgLantern", false));
             Set(season, "Buttons", Many<Image>(season.transform, "button", 2));
             Set(season, "Frames", Many<Image>(season.transform, "frame", 2));
@@ -251,8 +261,13 @@ namespace Example
             GameOverScene scene = Add<GameOverScene>(canvas, "GameOverScene");
             scene.GOLifeLack = Go(scene.transform, "GOLifeLack", false);
             scene.PersidentFlower = Go(scene.transform, "PersidentFlower", false);
-            scene.txtFinish = Label(Btn(scene.transform, "btnFinish", scene.OnClickFinish));
-            scene.txtContinue = Label(Btn(scene.transform, "btnContinue", scene.OnClickContinue));
+            // Only the happy end offers Continue: its buttons stand among the flowers that only it
+            // shows. The other endings go back from their caption box or their old-age panel.
+            scene.txtFinish = Label(Btn(scene.PersidentFlower.transform, "btnFinish", scene.OnClickFinish));
+            scene.txtContinue = Label(Btn(scene.PersidentFlower.transform, "btnContinue", scene.OnClickContinue));
+            scene.imgContent = Add<Image>(scene.transform, "imgContent", false);
+            Btn(scene.imgContent.transform, "btnBack", scene.OnBtnClick);
+            Btn(scene.GOLifeLack.transform, "btnBack", scene.OnBtnClick);
 
             // GoResults[i] is the panel of GameOverType i + 2.
             GameOverManager manager = Add<GameOverManager>(canvas, "GameOverManager");
@@ -264,6 +279,10 @@ namespace Example
             manager.HappyEndParticles = new ParticleSystem[] { Add<ParticleSystem>(manager.GoResults[3].transform, "Particle") };
             manager.TxTHappyEndFinish = Label(Btn(manager.GoResults[3].transform, "btnFinish", manager.OnClickFinish));
             manager.TxTHappyEndContinue = Label(Btn(manager.GoResults[3].transform, "btnContinue", manager.OnClickContinue));
+            // The "…ButWorth" panels (types 6 to 8) caption their own Finish.
+            manager.TxTLifeLackButFinish = Label(Btn(manager.GoResults[4].transform, "btnFinish", manager.OnClickFinish));
+            manager.TxTHealthLackButFinish = Label(Btn(manager.GoResults[5].transform, "btnFinish", manager.OnClickFinish));
+            manager.TxTHappinessLackButFinish = Label(Btn(manager.GoResults[6].transform, "btnFinish", manager.OnClickFinish));
         }
 
         static void LayBlack()
@@ -324,7 +343,7 @@ namespace Example
             casino.hudPanel = Hud(Host.Prefab("HUD_PANEL_NAME")).gameObject;
             casino.btnBet = Btn(table, "btnRoll", casino.OnClickRandomResult, true);
             casino.txtBtnRoll = Label(casino.btnBet);
-            Btn(table, "btnBack", casino.OnClickBack);
+            Button back = Btn(table, "btnBack", casino.OnClickBack);
             casino.betSelects = new Image[4];
             for (int i = 0; i < casino.betSelects.Length; i++)
             {
@@ -347,7 +366,12 @@ namespace Example
                 area.chipProty = chip;
                 areas[id - 1] = Rect(button);
             }
-            table.gameObject.AddComponent<AdjustRes>().btnBets = areas;
+            AdjustRes fit = table.gameObject.AddComponent<AdjustRes>();
+            fit.btnBets = areas;
+            fit.btnRoll = Rect(casino.btnBet);
+            fit.btnBack = Rect(back);
+            fit.imgTitle = Rect(Add<Image>(table, "imgTitle"));
+            fit.imgDamnLine = Rect(Add<Image>(table, "imgDamnLine"));
 
             // Each stock row has its own Buy and Sell; the tutorial points at the first row's.
             StockManager stock = Root("StockManager").AddComponent<StockManager>();
@@ -457,6 +481,9 @@ namespace Example
             Set(notice, "BtnSeason", season.gameObject);
             notice.btnConfirm.onClick.AddPersistentListener(notice.OnConfirmClick);
             notice.btnShop.onClick.AddPersistentListener(notice.OnShopClick);
+            // Init hides btnShop: the Buy the player sees is btnVideo, which txtBuy captions.
+            notice.btnVideo.onClick.AddPersistentListener(notice.OnShopClick);
+            notice.txtBuy = Add<Text>(notice.btnVideo.transform, "Text");
             Btn(notice.transform, "btnClose", notice.OnClickClose);
             return notice;
         }
@@ -562,6 +589,17 @@ namespace Example
             Set(row, "btnVideo", Btn(row.transform, "btnVideo", row.OnClickVideo, true).GetComponent<btnGray>());
             Set(panel, "buffProty", row.gameObject);
             Btn(panel.transform, "btnBack", panel.OnClickBack);
+            return panel;
+        }
+
+        static PanelLottery LotteryPanel()
+        {
+            PanelLottery panel = Prefab<PanelLottery>("PanelLottery");
+            Set(panel, "txtItems", Many<Text>(panel.transform, "txtItem", 7));
+            Set(panel, "btnCoin", Btn(panel.transform, "btnCoin", panel.OnClickCoin, true).GetComponent<btnGray>());
+            Set(panel, "btnVideo", Btn(panel.transform, "btnVideo", panel.OnClickVideo, true).GetComponent<btnGray>());
+            Set(panel, "ManagerProty", Prefab<LotteryManager>("LotteryManager").gameObject);
+            Btn(panel.transform, "btnClose", panel.OnClickClose);
             return panel;
         }
 

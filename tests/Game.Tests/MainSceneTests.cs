@@ -419,12 +419,12 @@ namespace Game.Tests
             // Enough for the fun list.
             Player.UpdateMoney(1000);
 
-            // The shortfall comes first; its shop button opens the shop over it.
+            // The shortfall comes first; its Buy opens the shop over it.
             noticePanel notice = ShownNotice();
             Assert.Equal(Tools.GetLang(55), notice.txtContent.text);
             Assert.Single(GameObject.Find("Canvas").transform.Cast<Transform>(), t => t.GetComponent<noticePanel>());
             Assert.True(Player._isGamePause);
-            notice.OnShopClick();
+            Tap(notice.btnVideo);
             Frames(1);
             Find<shopPanel>("Canvas/PanelShop(Clone)").OnClickBack();
             notice.OnClickClose();

@@ -110,7 +110,7 @@ namespace Game.Tests
             Assert.True(notice);
             Assert.True(Player._isGamePause);
 
-            notice.OnShopClick();
+            Tap(notice.btnVideo);
             Frames(1);
             shopPanel shop = OnCanvas<shopPanel>();
             Assert.True(shop);
@@ -173,7 +173,7 @@ namespace Game.Tests
             careerSelectPanel.Instance.onClickBack();
             Player.UpdateHealth(25);
             EndMonth();
-            noticePanel.Instance.OnShopClick();
+            Tap(noticePanel.Instance.btnVideo);
             Frames(2);
             Assert.Equal(70, Player._healthPoint);
             Assert.False(noticePanel.Instance);
@@ -193,12 +193,10 @@ namespace Game.Tests
             HoldClock();
             NewVideoButton video = Find<NewVideoButton>("Canvas/BtnVideo");
             Animator animator = video.GetComponent<Animator>();
-            // The button's prefab flips to its back; the Flap animation's event shows the tips.
-            SetField(video, "isAnimate", true);
+            // Ten seconds in, the button flips to its back and shows the day's sale.
             Assert.True(RunUntil(() => animator.lastTrigger == "Flap", 12f));
-            video.ShowBackTips();
             Assert.True(Field<Image>(video, "imgSell").gameObject.activeSelf);
-            video.OnClickShowVideo();
+            Tap(video);
             Frames(1);
             PanelPromotion promotion = OnCanvas<PanelPromotion>();
             Assert.True(promotion);
@@ -210,8 +208,10 @@ namespace Game.Tests
             Assert.Equal(0, GameSaveTool.GetInstance().GetPromotionSells());
 
             // The next flip shows no sale, and a tap on the back opens nothing.
-            video.ShowBackTips();
-            video.OnClickShowVideo();
+            Assert.True(RunUntil(() => animator.lastTrigger == "Back", 5f));
+            Assert.True(RunUntil(() => animator.lastTrigger == "Flap", 11f));
+            Assert.False(Field<Image>(video, "imgSell").gameObject.activeSelf);
+            Tap(video);
             Frames(1);
             Assert.False(OnCanvas<PanelPromotion>());
 

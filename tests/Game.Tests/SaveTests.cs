@@ -336,7 +336,8 @@ namespace Game.Tests
             Assert.True(manager.GoResults[0].activeSelf);
             Assert.Equal("你已经病死在床上了", manager.TxTHealtLack.text);
 
-            scene.OnClickFinish();
+            Assert.False(scene.txtContinue.transform.parent.gameObject.activeInHierarchy);
+            Tap(scene.imgContent.transform.Find("btnBack"));
             Assert.True(RunUntil(() => Host.ActiveScene == "Scenes/StartScene", 5f));
             Frames(2);
             Assert.Equal(1, SaveFileIndex.GetInstance()._fileIndex[0].isFinish);
@@ -354,7 +355,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ContinueAfterTheHappyEndGoesOnInTheMainScene()
+        public void ContinueAfterTheHappyEndGoesOnInTheMainSceneAndALaterEndOnlyFinishes()
         {
             NewLife("Chief");
             SkipTutorial();
@@ -370,15 +371,26 @@ namespace Game.Tests
             Assert.Equal(1, cell.isPersident);
             Assert.Contains("ReportWhenPrSuc|18", AndroidBridge.Calls);
 
-            manager.OnClickContinue();
+            Tap(manager.TxTHappyEndContinue.transform.parent);
             Assert.True(RunUntil(() => Host.ActiveScene == "Scenes/MainScene", 5f));
             Date today = Player._curTime;
             Assert.True(RunUntil(() => Player._curTime.day != today.day, 5f));
             Assert.Equal(38, Player._curWorkID);
             Assert.Equal("Scenes/MainScene", Host.ActiveScene);
 
+            // Dying later is worth it, and offers only Finish.
+            Player._healthPoint = 0.5f;
+            Player._curTime.day = Tools.getMaxDayOfTheMonth(Player._curTime);
+            Assert.True(RunUntil(() => Host.ActiveScene == "Scenes/GameOver", 5f));
+            Frames(2);
+            manager = Find<GameOverManager>("Canvas/GameOverManager");
+            Assert.True(manager.GoResults[(int)GameOverType.HealthLackButWorth - 2].activeSelf);
+            Assert.False(Find<GameOverScene>("Canvas/GameOverScene").txtContinue.transform.parent.gameObject.activeInHierarchy);
+            Tap(manager.TxTHealthLackButFinish.transform.parent);
+            Assert.True(RunUntil(() => Host.ActiveScene == "Scenes/StartScene", 5f));
+            Frames(1);
+
             // The next life in the same run is no president, from its first save on.
-            ExitToStart();
             EnterNewLife("Next");
             Assert.Equal(0, SaveFileIndex.GetInstance()._fileIndex[1].isPersident);
             NoErrors();

@@ -132,9 +132,9 @@ namespace Game.Tests
             AdjustRes table = VisitDiceTable();
             Assert.Equal(new Vector3(0, -79, 0), table.imgDamnLine.localPosition);
             Assert.Equal(new Vector3(0, -114, 0), table.imgTitle.localPosition);
-            Assert.Equal(new Vector3(0, -99, 0), table.btnBack.localPosition);
+            Assert.Equal(new Vector3(0, -99, 0), GameObject.Find("Canvas/PanelCasino/btnBack").transform.localPosition);
             Assert.All(table.btnBets, area => Assert.Equal(new Vector3(0, 60, 0), area.localPosition));
-            Assert.Equal(new Vector3(0, 62, 0), table.btnRoll.localPosition);
+            Assert.Equal(new Vector3(0, 62, 0), Find<CasinoManager>("CasinoManager").btnBet.transform.localPosition);
 
             RectTransform[] black = VisitBlackjack();
             Assert.Equal(new Vector2(0, -120), black[0].anchoredPosition);

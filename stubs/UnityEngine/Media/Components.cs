@@ -39,9 +39,16 @@ namespace UnityEngine
         /// <summary>The last trigger set, or null (not a Unity member).</summary>
         public string lastTrigger { get { return triggers.Count > 0 ? triggers[triggers.Count - 1] : null; } }
 
+        /// <summary>Calls a trigger's clip makes, as its animation events would (not a Unity member).</summary>
+        [NonSerialized] public Dictionary<string, Action> events = new Dictionary<string, Action>();
+
         public void SetTrigger(string name)
         {
             triggers.Add(name);
+            if (events.TryGetValue(name, out Action call))
+            {
+                call();
+            }
         }
     }
 
