@@ -1,6 +1,6 @@
-// Stands in for the native Android side: the billing, ad, share, rating, sign-in, report and notch services the game's
-// Java activity offers, reached through AndroidJavaClass/AndroidJavaObject, and the
-// UnitySendMessage callbacks they send back. Unity does not run here.
+// Stands in for the native Android side: the billing, ad, share, rating, sign-in, report and notch
+// services the game's Java activity offers, reached through AndroidJavaClass/AndroidJavaObject, and
+// the UnitySendMessage callbacks they send back. Unity does not run here.
 using System.Collections.Generic;
 
 namespace UnityEngine
