@@ -16,7 +16,7 @@ public class AdjustRes : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        if (Screen.height/Screen.width > 1.9f)
+        if ((float)Screen.height/Screen.width > 1.9f)
         {
             AdJustForIPX();
         }

@@ -213,6 +213,7 @@ public class PanelHistory : MonoBehaviour {
         yield return tex;
 
         byte[] byt = tex.EncodeToPNG();
+        Destroy(tex);
 
         // On Android the persistent data path starts with the storage root followed by
         // "Android/...", so cutting at "Android" gives the root that holds DCIM; a path without

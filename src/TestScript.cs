@@ -17,9 +17,7 @@ public class TestScript : MonoBehaviour
     {
         if (Input.GetKeyUp(KeyCode.Q))
         {
-            // No separator is inserted, so the file name is joined directly onto the persistent
-            // path.
-            ScreenCapture.CaptureScreenshot(Application.persistentDataPath + "ScreenShot.png");
+            ScreenCapture.CaptureScreenshot(Application.persistentDataPath + "/ScreenShot.png");
         }
     }
 

@@ -27,7 +27,7 @@ public class careerSelectPanel : Singleton<careerSelectPanel> {
     {
         _oldPos = CSScroll.transform.position;
         //这里是后面加上的适配IPX的一个不太适合的方式，后面可以用视频里面的方式写
-        if (Screen.height / Screen.width > 1.9f)
+        if ((float)Screen.height / Screen.width > 1.9f)
         {
             AdJustForIPX();
         }

@@ -249,13 +249,11 @@ public class selectPanel : MonoBehaviour
 
 		float height2 = PanelEvent.rect.height + Mathf.Abs(PanelEvent.anchoredPosition.y);
 		float height0 = Screen.height;
-		// Screens shorter than 1920 pixels are scaled to a 1080-wide reference. For example,
-		// 1280x720 gives 1280*1080/720 = 1920. A notch takes a further 80 off.
-		if (height0 < 1920f) {
-			height0 = height0 * 1080f / Screen.width;
-			if (Singleton<CheckNotch>.Instance && Singleton<CheckNotch>.Instance.IsNotch) {
-				height0 -= 80;
-			}
+		// The screen height is scaled to a 1080-wide reference. For example, 1280x720 gives
+		// 1280*1080/720 = 1920. A notch takes a further 80 off.
+		height0 = height0 * 1080f / Screen.width;
+		if (Singleton<CheckNotch>.Instance && Singleton<CheckNotch>.Instance.IsNotch) {
+			height0 -= 80;
 		}
 		// This panel fills the space left between the person panel and the event panel.
 		float height3 = height0 - (height + height2);

@@ -103,9 +103,12 @@ namespace SpringGUI
 
         public void ClearChildren()
         {
-            // Leaves the list null, so adding a child or calling SetParent with this node as
-            // parent throws until it is reassigned.
-            ChildNodes = null;
+            // The former children become roots, and the emptied list takes new children.
+            foreach (UITreeData child in ChildNodes)
+            {
+                child.Parent = null;
+            }
+            ChildNodes.Clear();
         }
 
         private void ResetChildren(UITreeData treeData)
@@ -133,9 +136,8 @@ namespace SpringGUI
 
         public override int GetHashCode()
         {
-            int hashCode = Parent != null ? Parent.GetHashCode() : 0;
-            hashCode = (hashCode*397) ^ (ChildNodes != null ? ChildNodes.GetHashCode() : 0);
-            hashCode = (hashCode*397) ^ Layer;
+            // Built from the same Name and Layer that Equals compares.
+            int hashCode = Layer;
             hashCode = (hashCode*397) ^ (Name != null ? Name.GetHashCode() : 0);
             return hashCode;
         }

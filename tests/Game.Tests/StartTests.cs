@@ -123,11 +123,11 @@ namespace Game.Tests
         [Fact]
         public void ScreenFittingTallScreenGetsItsOffsets()
         {
-            Screen.height = 2340;
+            Screen.height = 2100;
             LaunchToNewLife();
 
             Assert.True(CheckNotch.Instance.IsNotch);
-            Assert.Equal(new Rect(0f, 0f, 1f, 1f - 80f / 2340f), Find<Camera>("Main Camera").rect);
+            Assert.Equal(new Rect(0f, 0f, 1f, 1f - 80f / 2100f), Find<Camera>("Main Camera").rect);
 
             AdjustRes table = VisitDiceTable();
             Assert.Equal(new Vector3(0, -79, 0), table.imgDamnLine.localPosition);
@@ -226,6 +226,12 @@ namespace Game.Tests
             root.RemoveChild(twin);
             Assert.Single(root.ChildNodes);
             Assert.Same(a, root.ChildNodes[0]);
+
+            a.ClearChildren();
+            Assert.Null(b.Parent);
+            b.SetParent(root);
+            Assert.Equal(new[] { a, b }, root.ChildNodes);
+            Assert.Empty(a.ChildNodes);
         }
 
         // Job 29: the test scene's game-over button jumps to that ending.
