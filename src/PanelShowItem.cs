@@ -50,8 +50,11 @@ public class PanelShowItem : MonoBehaviour {
 
         string imgPath = string.Empty;
 
-        // The handle is kept, but a second ShowItem within EXIST_TIME starts another Vanish, and
-        // the earlier one hides the panel early.
+        // A second ShowItem within EXIST_TIME stops the earlier Vanish, so it cannot hide the
+        // panel early.
+        if (coroutine != null) {
+            StopCoroutine(coroutine);
+        }
         coroutine = StartCoroutine(Vanish());
 
         StartCoroutine(PlayEffect(type == CareerType.VehicleType));

@@ -878,9 +878,9 @@ public class PlayerData
 	void NextMonth()
 	{
 		_curMonth += 1;
-		// _curMonth counts 0..12, so a year ticks over every 13 calls, not every 12. The age only
-		// rises at that point.
-		if (_curMonth > 12) {
+		// _curMonth counts 0..11, so a year ticks over every 12 calls. The age only rises at that
+		// point.
+		if (_curMonth >= 12) {
 			_curMonth = 0;
 			_curAge += 1;
 			// At age 100 the game ends before this month's money and stats are computed. The
@@ -959,7 +959,7 @@ public class PlayerData
 		_outCome = spent;
 		// Income covers the fixed costs but not the lesson fee: the lesson is dropped this month
 		// and the fixed costs alone are paid.
-		if (income > spent && income < spent + outcomeLesson) {
+		if (income >= spent && income < spent + outcomeLesson) {
 			cutOff = true;
 			_curMoney = income - spent;
 			_isGoingToBreakOut = false;
@@ -981,9 +981,9 @@ public class PlayerData
 					_lessonedMonth += 1;
 				} else {
 					var lessonInfo = GameSaveTool.GetInstance ().GetLessonInfo (_curLessonID);
-					// lessonLeft can be zero or negative if progress already reached costTime;
-					// boostAdd then uses that value directly.
-					var lessonLeft = lessonInfo.costTime - _lessonedMonth;
+					// lessonLeft is zero, not negative, once progress has reached costTime, so the
+					// card adds nothing and keeps its months.
+					var lessonLeft = Math.Max(0, lessonInfo.costTime - _lessonedMonth);
 					int boostAdd = 0;
 					if (lessonLeft > _learnBoostRemainTime) {
 						boostAdd = _learnBoostRemainTime;

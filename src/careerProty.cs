@@ -384,6 +384,11 @@ public class careerProty : MonoBehaviour {
     /// </summary>
     void InitWorkConditon(WorkCell info)
     {
+        // Lines from an earlier init are removed so UpdateContent does not repeat them.
+        foreach (Transform old in workCondition.transform)
+        {
+            Destroy(old.gameObject);
+        }
         var dict = new Dictionary<WorkFailedType, GameObject>();
         if (info.homeCD != 0)
         {
@@ -446,12 +451,9 @@ public class careerProty : MonoBehaviour {
         if (info.id > PlayerData.GetInstance()._curWorkID)
         {
             List<int> list = PlayerData.GetInstance().CheckWorkAvaliable(info.id);
-            // Work unlocks only when every requirement is met and it is exactly the next job.
-            if (list.Count == 0 && info.id == PlayerData.GetInstance()._curWorkID + 1)
-            {
-                btnAccept.interactable = true;
-            }
-            else
+            // Work stays greyed unless every requirement is met and it is exactly the next job;
+            // CheckNormalAvialible has already greyed it for the cooldown and the tutorial.
+            if (list.Count != 0 || info.id != PlayerData.GetInstance()._curWorkID + 1)
             {
                 btnAccept.interactable = false;
             }
