@@ -149,6 +149,7 @@ public class NewVideoButton : MonoBehaviour {
         bool bChinese = GameSaveTool.GetInstance()._isChinese;
         string strContent = string.Empty;
         float nWaitTime = 2.0f;
+        promotionID = 0;
         
         if (data._happinessPoint < 70) {
             strContent = bChinese ? "娱乐可以放松心情" : "Entertainment can relax your mood";

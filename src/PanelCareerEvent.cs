@@ -38,6 +38,7 @@ public class PanelCareerEvent : MonoBehaviour
     private void OnDestroy()
     {
         SafeResume();
+        AdsManager.Instance.eventVideoAdsWatchedWithParam.RemoveListener(OnWatchedVideo);
     }
 
     void Update()

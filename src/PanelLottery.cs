@@ -153,10 +153,16 @@ public class PanelLottery : MonoBehaviour {
 		Destroy(this.gameObject);
 	}
 	public void OnClickCoin() {
+		if (!isLotteryReady) {
+			return;
+		}
 		PlayerData.GetInstance().LotteryWithCoin();
 		StartCoroutine(StartRound());
 	}
 	public void OnClickVideo() {
+		if (!isLotteryReady) {
+			return;
+		}
 		AdsManager.Instance.ShowVideoAds(VideoParam);
 	}
 	void HandlerVideoAward(int param) {

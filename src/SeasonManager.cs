@@ -16,7 +16,9 @@ public class SeasonManager : Singleton<SeasonManager> {
     void CheckSeason() {
         isSeason = false;
         Date date = Tools.timeStampToTime();
-        if (date.year == EndDate.year) {
+        if (date.year < EndDate.year) {
+            isSeason = true;
+        } else if (date.year == EndDate.year) {
             if (date.month < EndDate.month) {
                 isSeason = true;
             } else if (date.month == EndDate.month && date.day <= EndDate.day) {

@@ -38,6 +38,10 @@ public class SpecialVideoButton : MonoBehaviour {
         InitContent();
     }
 
+    void OnDestroy() {
+        AdsManager.Instance.eventVideoAdsWatchedWithParam.RemoveListener(OnWatchVideo);
+    }
+
     // Update is called once per frame
     void Update () {
         CheckStats();

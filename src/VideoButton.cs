@@ -39,6 +39,7 @@ public class VideoButton : MonoBehaviour {
         GetReward();
     }
     void OnDestroy() {
+        RemoveUnityAdsListener();
     }
 
     void UpdateLang() {
