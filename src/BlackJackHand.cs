@@ -96,7 +96,8 @@ public class BlackJackHand : MonoBehaviour {
         }
 
         foreach (Card card in aCards) {
-            if (_val + 11 <= BlackJackManager.MAX_VALUE) {
+            // Each other ace still adds at least 1.
+            if (_val + 11 + aCards.Count - 1 <= BlackJackManager.MAX_VALUE) {
                 _val += 11;
             } else {
                 _val += 1;

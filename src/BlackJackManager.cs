@@ -29,6 +29,9 @@ public class BlackJackManager : MonoBehaviour
     List<Card> _pokerCards = new List<Card>();
     List<Card> _tutorialCards = new List<Card>();
     bool _isPlaying = false;
+    // The result on screen and not yet settled, if any.
+    EndsType? _shownEnds = null;
+    bool _shownSurrend = false;
 
     bool _canSurrend = false;
     bool _canHit = false;
@@ -56,8 +59,13 @@ public class BlackJackManager : MonoBehaviour
     }
     private void OnDestroy()
     {
-        // Leaving mid-round settles the stake as a surrender. Otherwise it is settled as a draw.
-        if (_isPlaying)
+        // Leaving while a result is shown settles that result; leaving earlier in the round settles
+        // the stake as a surrender. Otherwise it is settled as a draw.
+        if (_shownEnds != null)
+        {
+            CalclateMoney(_shownEnds.Value, _shownSurrend);
+        }
+        else if (_isPlaying)
         {
             BetChipManager.Instance.PlayerSurrend(Bank.IsBlackJack());
         }
@@ -123,6 +131,7 @@ public class BlackJackManager : MonoBehaviour
         _pokerCards.Clear();
 
         _isPlaying = false;
+        _shownEnds = null;
         _canHit = false;
         _canSurrend = false;
         _canStand = false;
@@ -311,6 +320,8 @@ public class BlackJackManager : MonoBehaviour
     }
     IEnumerator ShowEnd(EndsType ends, bool bSurrend = false)
     {
+        _shownEnds = ends;
+        _shownSurrend = bSurrend;
         _canHit = false;
         _canSurrend = false;
         _canStand = false;

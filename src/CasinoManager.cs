@@ -248,9 +248,9 @@ public class CasinoManager : MonoBehaviour
                 }
             }
             // A winning area's return includes its stake. With 100 winning at odds 1 and 100 lost
-            // elsewhere, winSum is 200, loseSum 100 and the net is 100.
+            // elsewhere, winSum is 200, loseSum 100 and the net is 0.
             resultMoney = winSum;
-            lastWin = winSum - loseSum;
+            lastWin = winSum - _totalBet;
 
             if(giveRich)
             {
@@ -366,7 +366,7 @@ public class CasinoManager : MonoBehaviour
         
 
         // Tall screens get a taller table image.
-        bool isIPX = (Screen.height / Screen.width > 1.9f) ? true : false;
+        bool isIPX = ((float)Screen.height / Screen.width > 1.9f) ? true : false;
         string imgDownPath = (isIPX) ?
             "imgCasino/imgDownIPX" : "imgCasino/imgDown";
         Sprite mImgDown = Resources.Load(imgDownPath, typeof(Sprite)) as Sprite;

@@ -94,9 +94,9 @@ public class UIBetArea : MonoBehaviour
     private IEnumerator MoveAtariChips(GameObject chip)
     {
         Vector3 desPos = GoCoinPos.transform.position;
-        // Repeats MoveTo every frame until the chip sits exactly on the target. Each tween waits 1
-        // s, then moves for 1 s.
-        while (chip.transform.position != GoCoinPos.transform.position)
+        // Repeats MoveTo every frame until the chip sits on the target or ReStart destroys it. Each
+        // tween waits 1 s, then moves for 1 s.
+        while (chip && chip.transform.position != GoCoinPos.transform.position)
         {
             Hashtable hashtable = new Hashtable();
             hashtable.Add("time", 1f);

@@ -91,8 +91,9 @@ namespace Game.Tests
             Host.Run(0.2f);
             Assert.Equal(money - 300 + paid, Player._curMoney);
 
-            // The next round opens 3 s later; a stake left unrolled comes back on leaving.
+            // The next round opens 3 s later, showing the net gain; a stake left unrolled comes back on leaving.
             Host.Run(3f);
+            Assert.Equal(paid - 300, int.Parse(casino.txtLastBet.text.Replace(",", "")));
             money = Player._curMoney;
             Tap("Canvas/PanelCasino/chip0");
             Tap("Canvas/PanelCasino/area5");
@@ -285,9 +286,24 @@ namespace Game.Tests
                 Tap("Canvas/PanelGame/btnHit");
                 Draw(12);
             }));
+            // Two aces and a hit of 10 make 12, not a bust; the bank's 16 busts on K.
+            Assert.Equal(100, Round(new[] { 0, 13 }, new[] { 9, 5 }, () =>
+            {
+                Tap("Canvas/PanelGame/btnHit");
+                Draw(9);
+                Frames(4);
+                Tap("Canvas/PanelGame/btnStand");
+                Draw(12);
+            }));
 
-            // The newest five, newest first: the first win has dropped off.
-            Assert.Equal(new[] { "-100", "-50", "0", "-200", "<color=#4dda96>+200</color>" }, Results());
+            // The newest five, newest first: the first wins have dropped off.
+            Assert.Equal(new[] { "<color=#4dda96>+100</color>", "-100", "-50", "0", "-200" }, Results());
+            // Leaving while a blackjack's win is shown still pays it.
+            Assert.Equal(200, Round(new[] { 0, 12 }, new[] { 9, 8 }, () =>
+            {
+                Assert.True(RunUntil(() => GameObject.Find("Canvas/PanelGame/Player/ImgResult/ImgResult"), 5f));
+                Tap("Canvas/PanelTitle/btnClose");
+            }));
             NoErrors();
         }
     }
