@@ -91,7 +91,8 @@ namespace Game.Tests
             Host.Run(0.2f);
             Assert.Equal(money - 300 + paid, Player._curMoney);
 
-            // The next round opens 3 s later, showing the net gain; a stake left unrolled comes back on leaving.
+            // The next round opens 3 s later, showing the net gain; a stake left unrolled comes back
+            // on leaving.
             Host.Run(3f);
             Assert.Equal(paid - 300, int.Parse(casino.txtLastBet.text.Replace(",", "")));
             money = Player._curMoney;
