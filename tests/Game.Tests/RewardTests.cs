@@ -98,7 +98,7 @@ namespace Game.Tests
             return PanelSignIn.Instance;
         }
 
-        #region Shop (job 10)
+        #region Shop
         [Fact]
         public void BankruptNoticeBuyOpensShopAndOnlyAPaidPurchaseGrants()
         {
@@ -221,7 +221,7 @@ namespace Game.Tests
         }
         #endregion
 
-        #region Rewarded videos (job 11)
+        #region Rewarded videos
         [Fact]
         public void VideoCoinsFallWithEachWatchAndRefillOnANewRealDay()
         {
@@ -328,7 +328,7 @@ namespace Game.Tests
         }
         #endregion
 
-        #region Daily sign-in (job 12)
+        #region Daily sign-in
         [Fact]
         public void SignInGrantsTheDaysRewardOnceARealDayAndOneAndAHalfByVideo()
         {
@@ -397,7 +397,7 @@ namespace Game.Tests
         }
         #endregion
 
-        #region Share, rating, notifications, reports (job 25)
+        #region Share, rating, notifications, reports
         [Fact]
         public void SharePausesUntilAnsweredRatingIsAskedAndMonthsAndTheEndAreReported()
         {

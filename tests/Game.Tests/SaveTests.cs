@@ -88,7 +88,7 @@ namespace Game.Tests
             NoErrors();
         }
 
-        // Job 30. startScene.Start hides both buttons (HideWeChat), so their wired clicks are invoked
+        // startScene.Start hides both buttons (HideWeChat), so their wired clicks are invoked
         // as they stand rather than tapped.
         [Fact]
         public void SocialSignInStartsANewLifeUnderTheAnsweredNameTaggedWithItsService()
@@ -155,7 +155,7 @@ namespace Game.Tests
             Frames(3);
             Assert.Equal("Scenes/FileSelectScene", Host.ActiveScene);
             Assert.True(GameObject.Find("Canvas/NOTICE_PANEL"));
-            // GAPS §12 keeps ShowFileModified's empty notice: its empty titlePath loads no sprite, so
+            // ShowFileModified's notice stays empty: its empty titlePath loads no sprite, so
             // noticePanel.Init throws once the panel is up. Nothing else may go wrong.
             Assert.All(Host.Errors, e => Assert.Contains("noticePanel.Init", e.StackTrace));
         }

@@ -13,11 +13,11 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Launch, audio, screen fitting, the graph and tree widgets and the test scenes (jobs 1, 26-29).
+    /// Launch, audio, screen fitting, the graph and tree widgets and the test scenes.
     /// </summary>
     public class StartTests : TestGame
     {
-        // Job 1: the logo waits 2 s, then the start menu greys Continue when nothing is saved.
+        // The logo waits 2 s, then the start menu greys Continue when nothing is saved.
         [Fact]
         public void LaunchShowsStartMenuAfterTwoSecondsContinueGreyedWithoutSave()
         {
@@ -48,7 +48,7 @@ namespace Game.Tests
             NoErrors();
         }
 
-        // Job 26: each sound call plays its own clip; turning sound or music off mutes its source,
+        // Each sound call plays its own clip; turning sound or music off mutes its source,
         // in the menu and at the blackjack table.
         [Fact]
         public void AudioEachCallPlaysItsClipUntilSoundIsOff()
@@ -118,7 +118,7 @@ namespace Game.Tests
             NoErrors();
         }
 
-        // Job 27: a tall screen whose device cannot tell counts as notched; the main camera leaves
+        // A tall screen whose device cannot tell counts as notched; the main camera leaves
         // the top strip, the dice table and the blackjack table shift their parts.
         [Fact]
         public void ScreenFittingTallScreenGetsItsOffsets()
@@ -182,7 +182,7 @@ namespace Game.Tests
             NoErrors();
         }
 
-        // Job 28: the example graphs hand their data to the pie and function graphs.
+        // The example graphs hand their data to the pie and function graphs.
         [Fact]
         public void GraphsReceiveTheirData()
         {
@@ -234,7 +234,7 @@ namespace Game.Tests
             Assert.Empty(a.ChildNodes);
         }
 
-        // Job 29: the test scene's game-over button jumps to that ending.
+        // The test scene's game-over button jumps to that ending.
         [Fact]
         public void TestSceneGameOverJumpShowsThatEnding()
         {
