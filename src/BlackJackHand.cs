@@ -198,7 +198,7 @@ public class BlackJackHand : MonoBehaviour {
     public bool IsBlackJack()
     {
         // Blackjack means exactly 21 from exactly two cards.
-        return this._value == 21 && this._cards.Count == 2;
+        return this._value == BlackJackManager.MAX_VALUE && this._cards.Count == 2;
     }
 
     // 显示结果

@@ -53,7 +53,7 @@ public class HistoryProty : MonoBehaviour
         bool isCN = GameSaveTool.GetInstance()._isChinese;
         // Type 2 is a bankrupt record: the banner is shown and both the title and detail columns
         // move down by one row (TXT_INTER) to make room for it.
-        if(history.thatType == 2)
+        if(history.thatType == (int)HistoryType.Bankrupt)
         {
             txtBankrupt.text = isCN ? "破产了！！！" : "Bankrupted!!!";
             txtBankrupt.gameObject.SetActive(true);
@@ -77,7 +77,7 @@ public class HistoryProty : MonoBehaviour
         titleAge.text = (isCN ? "年龄" : "Age") + ":";
 
         //破产时不显示金币
-        if(history.thatType == 2)
+        if(history.thatType == (int)HistoryType.Bankrupt)
         {
             txtMoney.gameObject.SetActive(false);
             titleMoney.gameObject.SetActive(false);

@@ -36,12 +36,12 @@ public class PanelPromotion : MonoBehaviour {
 
         // Only types 1 and 2 set their widgets; any other type leaves both gold and card objects
         // as the prefab had them.
-        if (info.type == 1) {
+        if (info.type == (int)ShopGoodsType.MoneyType) {
             GOGold.SetActive(true);
             txtCard.gameObject.SetActive(false);
             txtMoney.text = Tools.formatMoneyWithComma(info.effectNum, 3);
         }
-        else if(info.type == 2) {
+        else if(info.type == (int)ShopGoodsType.CardType) {
             GOGold.SetActive(false);
             txtCard.gameObject.SetActive(true);
             string strCard = bChinese ? "双倍工资卡{0}个月" : "Double wages card for {0} months";

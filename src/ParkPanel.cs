@@ -198,27 +198,27 @@ public class ParkPanel : MonoBehaviour {
 
         // Type 1 is a coin loss shown in white with a minus sign, 2 a coin gain, 3 health and 4
         // mood; any other type shows empty text and loads "Park/" as the icon.
-        if (info.effectType == 1)
+        if (info.effectType == (int)ParkEffectType.MoneyLast)
         {
             filed = isChinese ? "金币" : "Coin";
 			picPath += "parkCoin";
             desc = "<color=#FFFFFF>-" + info.effectAmount + filed + "</color>";
         }
 
-        else if (info.effectType == 2){
+        else if (info.effectType == (int)ParkEffectType.MoneyGet){
             filed = isChinese ? "金币" : "Coin";
 			picPath += "parkCoin";
             desc = "+" + info.effectAmount + filed;
         }
 			
-        else if (info.effectType == 3)
+        else if (info.effectType == (int)ParkEffectType.HealthGet)
         {
             filed = isChinese ? "健康" : "Health";
 			picPath += "parkHealth";
             desc = filed + "+" + info.effectAmount;
         }
 			
-        else if (info.effectType == 4)
+        else if (info.effectType == (int)ParkEffectType.HappinessGet)
         {
             filed = isChinese ? "心情" : "Mood";
 			picPath += "parkMood";

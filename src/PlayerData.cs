@@ -473,7 +473,7 @@ public class PlayerData
 
 		if (!fromData) {
 			var h = new History ();
-			h.thatType    = 1;
+			h.thatType    = (int)HistoryType.Normal;
 			h.thatDay     = Tools.timeStructToInt (_curTime);
 			h.thatWorkID  = workID;
 			h.thatAge     = _curAge;
@@ -1093,7 +1093,7 @@ public class PlayerData
 
 	public void BreakOut() {
 		History h = new History ();
-		h.thatType    = 2;
+		h.thatType    = (int)HistoryType.Bankrupt;
 		h.thatDay     = Tools.timeStructToInt(_curTime);
 		h.thatWorkID  = _curWorkID;
 		h.thatAge     = _curAge;
@@ -1621,13 +1621,13 @@ public class PlayerData
 		
 		ParkEventCell pEvent = GameSaveTool.GetInstance ().GetParkEventInfo (eventID);
 		PushEvent (pEvent.desc);
-		if (pEvent.effectType == 1) {
+		if (pEvent.effectType == (int)ParkEffectType.MoneyLast) {
 			UpdateMoney (_curMoney - pEvent.effectAmount);
-		} else if (pEvent.effectType == 2) {
+		} else if (pEvent.effectType == (int)ParkEffectType.MoneyGet) {
 			UpdateMoney (_curMoney + pEvent.effectAmount);
-		} else if (pEvent.effectType == 3) {
+		} else if (pEvent.effectType == (int)ParkEffectType.HealthGet) {
 			ChangeHealth(pEvent.effectAmount, true, true);
-		} else if (pEvent.effectType == 4) {
+		} else if (pEvent.effectType == (int)ParkEffectType.HappinessGet) {
 			ChangeHappiness (pEvent.effectAmount, true, true);
 		}
 	}
@@ -1756,19 +1756,19 @@ public class PlayerData
 		if (!_isShopPanelOpenning) {
 			ResumeGame ();
 		}
-		if (_curBuyStuffInfo.type == 1) {
+		if (_curBuyStuffInfo.type == (int)ShopGoodsType.MoneyType) {
 			UpdateMoney (_curMoney + _curBuyStuffInfo.effectNum);
 			ShowGetItem (_curBuyStuffInfo.path, "+" + _curBuyStuffInfo.effectNum);
 			PushEvent (string.Format (Tools.GetLang (23), Tools.formatMoneyWithComma(_curBuyStuffInfo.effectNum, 3)));
-		} else if (_curBuyStuffInfo.type == 2) {
+		} else if (_curBuyStuffInfo.type == (int)ShopGoodsType.CardType) {
 			_doubleCardRemainTime += _curBuyStuffInfo.effectNum;
 			ShowGetItem (_curBuyStuffInfo.path, "x" + _curBuyStuffInfo.effectNum);
 			string highlightRemain = string.Format ("<color=#fae13c>{0}</color>", _curBuyStuffInfo.effectNum);
 			PushEvent (string.Format (Tools.GetLang (24), highlightRemain));
-		}	else if (_curBuyStuffInfo.type == 4) {
+		}	else if (_curBuyStuffInfo.type == (int)ShopGoodsType.BoostType) {
 			_learnBoostRemainTime += _curBuyStuffInfo.effectNum;
 			ShowGetItem (_curBuyStuffInfo.path, "+" + _curBuyStuffInfo.effectNum);
-		} else if (_curBuyStuffInfo.type == 5) {
+		} else if (_curBuyStuffInfo.type == (int)ShopGoodsType.VehicleType) {
 			// Buying a vehicle also goes through UpdateVehicleID, which takes the vehicle price
 			// from the in-game money.
 			UpdateVehicleID (_curBuyStuffInfo.effectNum);
@@ -1777,7 +1777,7 @@ public class PlayerData
 			if (gameSystemObj) {
 				gameSystemObj.GetComponent<GameSystem> ().ShowItemPanel (CareerType.VehicleType, _curBuyStuffInfo.effectNum);
 			}
-		}else if (_curBuyStuffInfo.type == 6) {
+		}else if (_curBuyStuffInfo.type == (int)ShopGoodsType.StockSkillType) {
 			LearnedStockSkill ();
 			ShowGetItem (_curBuyStuffInfo.path, string.Empty);
 		} else if (_curBuyStuffInfo.id == 1) {

@@ -44,7 +44,7 @@ public class SpecialItemProty : MonoBehaviour
         imgContent.sprite = sp;
         imgContent.GetComponent<RectTransform>().sizeDelta = new Vector2(sp.rect.width, sp.rect.height);
         string desc = _info.desc;
-        if (_info.type == 5) {
+        if (_info.type == (int)ShopGoodsType.VehicleType) {
             // For vehicles, effectNum holds the vehicle id, used for the name, monthly payment and
             // owned check.
             VehicleCell info = GameSaveTool.GetInstance().GetVehicleInfo(_info.effectNum);
@@ -55,7 +55,7 @@ public class SpecialItemProty : MonoBehaviour
             // An owned item shows the applied mark in place of the buy button.
             imgApply.SetActive(isHave);
             btnShop.SetActive(!isHave);
-        } else if (_info.type == 6) {
+        } else if (_info.type == (int)ShopGoodsType.StockSkillType) {
             txtName.text = isCn ? "期货交易技能" : "Futures exchange skills";
             bool isHave = PlayerData.GetInstance()._isLearnStockSkill;
             imgMoney.SetActive(false);
@@ -70,7 +70,7 @@ public class SpecialItemProty : MonoBehaviour
 
     public void OnClickShop(){
         // Only type 5 is bought as a car.
-        bool isCar = _info.type == 5;
+        bool isCar = _info.type == (int)ShopGoodsType.VehicleType;
         PlayerData.GetInstance().BuyShopItem(_info,isCar);
     }
 }

@@ -49,7 +49,7 @@ public class shopItem : MonoBehaviour
         imgItem.sprite = sp;
         // The item image is sized to the sprite's own pixel size.
         imgItem.GetComponent<RectTransform>().sizeDelta = new Vector2(sp.rect.width, sp.rect.height);
-        if (info.type==1) {
+        if (info.type==(int)ShopGoodsType.MoneyType) {
             // The amount is formatted with comma grouping. The 3 is passed to
             // formatMoneyWithComma.
             txtAmount.text = Tools.formatMoneyWithComma(info.effectNum,3);

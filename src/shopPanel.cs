@@ -56,9 +56,9 @@ public class shopPanel : MonoBehaviour
             Transform parent;
             // Promotion items and types other than 1 and 2 are skipped. Money packs and cards each
             // go to their own list.
-            if (pair.Value.type == 1 && pair.Value.isPromotion == 0){
+            if (pair.Value.type == (int)ShopGoodsType.MoneyType && pair.Value.isPromotion == 0){
                 parent = MoneyListContent;
-            }else if(pair.Value.type == 2 && pair.Value.isPromotion == 0){
+            }else if(pair.Value.type == (int)ShopGoodsType.CardType && pair.Value.isPromotion == 0){
                 parent = CardListContent;
             }else{
                 continue;
