@@ -9,8 +9,8 @@ public class AndroidNotchAdapt : MonoBehaviour{
             // Leaves an 80 pixel strip at the top; on a 2340 high screen the camera covers about
             // 0.966 of it.
             float height = 80.0f;
-            float rect53Bottom = 1.0f - (height / (float)Screen.height);
-            MainCamera.rect = new Rect(0.0f, 0.0f, 1.0f, rect53Bottom);
+            float rectHeight = 1.0f - (height / Screen.height);
+            MainCamera.rect = new Rect(0.0f, 0.0f, 1.0f, rectHeight);
         }         
     }
 }

@@ -61,10 +61,8 @@ public class ParkPanel : MonoBehaviour {
         else
         {
             upImagePath = "Park/imgUpLitter";
-            var rect1 = imgBack;
-            rect1.localPosition = rect1.localPosition + new Vector3(0, 20, 0);
-            var rect2 = imgTitle;
-            rect2.localPosition = rect2.localPosition + new Vector3(0, 20, 0);
+            imgBack.localPosition = imgBack.localPosition + new Vector3(0, 20, 0);
+            imgTitle.localPosition = imgTitle.localPosition + new Vector3(0, 20, 0);
         }
 
         Sprite spUp = Resources.Load(upImagePath, typeof(Sprite)) as Sprite;

@@ -600,9 +600,9 @@ public class PlayerData
 	public void MinusMoney(int money)
 	{
 		// Subtracting never takes the balance below 0; a shortfall is simply lost.
-		long abc = _curMoney - money;
-		abc = (abc < 0) ? 0 : abc;
-		UpdateMoney ((abc));
+		long leftMoney = _curMoney - money;
+		leftMoney = (leftMoney < 0) ? 0 : leftMoney;
+		UpdateMoney (leftMoney);
 
 	}
 
@@ -1192,10 +1192,10 @@ public class PlayerData
 		float tempHealth = (_healthPoint > 100) ? 100 : _healthPoint;
 		// Relationship loss uses the same shape as the health formula, but divides by happiness in
 		// the first term and by health in the second, and varY is not applied.
-		float abc = 100.0f / tempHappiness * (_workedMonth / 16.0f) +
+		float relatePointWithoutAdd = 100.0f / tempHappiness * (_workedMonth / 16.0f) +
 			100.0f / tempHealth * (finalN + workType / 3.0f);
-		abc *= (1 - 0.005f * mRelateBuffStage);
-		ChangeRelate (abc, false, true);
+		relatePointWithoutAdd *= (1 - 0.005f * mRelateBuffStage);
+		ChangeRelate (relatePointWithoutAdd, false, true);
 	}
 
 	public float GetNWithWorkType(int workType)
@@ -1781,11 +1781,11 @@ public class PlayerData
 			LearnedStockSkill ();
 			ShowGetItem (_curBuyStuffInfo.path, string.Empty);
 		} else if (_curBuyStuffInfo.id == 1) {
-			UpdateHealth ((int)_curBuyStuffInfo.effectNum, true);
+			UpdateHealth (_curBuyStuffInfo.effectNum, true);
 		} else if (_curBuyStuffInfo.id == 2) {
-			UpdateHappiness ((int)_curBuyStuffInfo.effectNum, true);
+			UpdateHappiness (_curBuyStuffInfo.effectNum, true);
 		} else if (_curBuyStuffInfo.id == 3) {
-			UpdateRelate ((int)_curBuyStuffInfo.effectNum, true);
+			UpdateRelate (_curBuyStuffInfo.effectNum, true);
 		}
 
 		GameObject canvasObj = GameObject.Find ("Canvas");
@@ -1963,7 +1963,7 @@ public class PlayerData
 
 	void CheckNewPartLesson()
 	{
-		int workID = (int)_curWorkID;
+		int workID = _curWorkID;
 		// Lesson tips are shown only for work IDs that are also LessonType values, and only before
 		// that work has shown up twice in history.
 		if(Enum.IsDefined(typeof(LessonType), workID) && !IsDoneThisWord(workID)){

@@ -127,13 +127,13 @@ public class StockTutorial : MonoBehaviour
         CurPush = Instantiate(PushProty, StockGrapics.transform);
 
         //h * percent
-        float st = StockGrapics.GetComponent<RectTransform>().rect.height * percent;
+        float offsetY = StockGrapics.GetComponent<RectTransform>().rect.height * percent;
 
         RectTransform rectTran = CurPush.GetComponent<RectTransform>();
-        rectTran.localPosition = rectTran.localPosition + new Vector3(0, st);
+        rectTran.localPosition = rectTran.localPosition + new Vector3(0, offsetY);
 
-        string neg = isRedTime ? "<color=#FF0000>{0}</color>" : "<color=#176a00>{0}</color>";
-        CurPush.GetComponentInChildren<Text>().text = string.Format(neg, money);
+        string colorFormat = isRedTime ? "<color=#FF0000>{0}</color>" : "<color=#176a00>{0}</color>";
+        CurPush.GetComponentInChildren<Text>().text = string.Format(colorFormat, money);
         // The first bubble is green and every later one red, because the flag is never reset.
         isRedTime = true;
     }

@@ -234,7 +234,7 @@ public class VideoButton : MonoBehaviour {
     void ShowPromotionPanel(int id) {
         ShopGoodsCell shopGoodsCell = GameSaveTool.GetInstance().GetShopGoodsInfo(id);
         GameObject canvas = GameObject.Find("Canvas");
-        GameObject promotionPanel = Instantiate(PromotionProty, canvas.transform) as GameObject;
+        GameObject promotionPanel = Instantiate(PromotionProty, canvas.transform);
         PanelPromotion panelPromotion = promotionPanel.GetComponent<PanelPromotion>();
         panelPromotion.InitWithInfo(shopGoodsCell);
 
@@ -244,15 +244,15 @@ public class VideoButton : MonoBehaviour {
     public void ShowBackTips() {
         txtBtn.gameObject.SetActive(false);
         txtBackTips.gameObject.SetActive(true);
-        PlayerData ala = PlayerData.GetInstance();
+        PlayerData data = PlayerData.GetInstance();
         bool isChinese = GameSaveTool.GetInstance()._isChinese;
         string ret = string.Empty;
         float waitTime = 2f;
-        if (ala._happinessPoint < 70) {
+        if (data._happinessPoint < 70) {
                 ret = isChinese ? "娱乐可以放松心情" : "Entertainment can relax your mood";
-        } else if (ala._healthPoint < 70) {
+        } else if (data._healthPoint < 70) {
                 ret = isChinese ? "运动有益健康" : "Exercise is good for health";
-        } else if (ala._relatePoint < 70 && ala._curRelateID != 0) {
+        } else if (data._relatePoint < 70 && data._curRelateID != 0) {
                 ret = isChinese ? "去陪她约会吧" : "Go out with her";
         }else {
             _promotionID = GameSaveTool.GetInstance().GetPromotionSells(0);

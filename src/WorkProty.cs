@@ -165,7 +165,7 @@ public class WorkProty : MonoBehaviour {
         if (_conditions.Count <= 0) {
             float height = 0;
             foreach (string strCD in contentList) {
-                GameObject cd = Instantiate(CDProty, CDScroll) as GameObject;
+                GameObject cd = Instantiate(CDProty, CDScroll);
                 WorkCDProty cdScrpt = cd.GetComponent<WorkCDProty>();
                 Text txtCD = cd.GetComponent<Text>();
                 txtCD.text = strCD;
@@ -193,7 +193,7 @@ public class WorkProty : MonoBehaviour {
     public IEnumerator AddConditionTimeByTime(List<string> cdList) {
         float height = 0;
         foreach (string strCD in cdList) {
-            GameObject cd = Instantiate(CDProty, CDScroll) as GameObject;
+            GameObject cd = Instantiate(CDProty, CDScroll);
             WorkCDProty cdScrpt = cd.GetComponent<WorkCDProty>();
             cdScrpt.UpdateContent(strCD);
             height += cd.GetComponent<RectTransform>().rect.height + CDScroll.GetComponent<VerticalLayoutGroup>().spacing * 2;

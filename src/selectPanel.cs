@@ -245,28 +245,28 @@ public class selectPanel : MonoBehaviour
 
 	public void AdJustForIPX(){
 		// Each panel's extent is its height plus the absolute offset from its anchor.
-		float height = PanelPerson.rect.height + Mathf.Abs(PanelPerson.anchoredPosition.y);
+		float personHeight = PanelPerson.rect.height + Mathf.Abs(PanelPerson.anchoredPosition.y);
 
-		float height2 = PanelEvent.rect.height + Mathf.Abs(PanelEvent.anchoredPosition.y);
-		float height0 = Screen.height;
+		float eventHeight = PanelEvent.rect.height + Mathf.Abs(PanelEvent.anchoredPosition.y);
+		float screenHeight = Screen.height;
 		// The screen height is scaled to a 1080-wide reference. For example, 1280x720 gives
 		// 1280*1080/720 = 1920. A notch takes a further 80 off.
-		height0 = height0 * 1080f / Screen.width;
+		screenHeight = screenHeight * 1080f / Screen.width;
 		if (Singleton<CheckNotch>.Instance && Singleton<CheckNotch>.Instance.IsNotch) {
-			height0 -= 80;
+			screenHeight -= 80;
 		}
 		// This panel fills the space left between the person panel and the event panel.
-		float height3 = height0 - (height + height2);
+		float leftHeight = screenHeight - (personHeight + eventHeight);
 
 		RectTransform rect = GetComponent<RectTransform>();
 
-		rect.anchoredPosition = new Vector2(rect.anchoredPosition.x, height2);
-		rect.sizeDelta = new Vector2(rect.rect.width, height3);
+		rect.anchoredPosition = new Vector2(rect.anchoredPosition.x, eventHeight);
+		rect.sizeDelta = new Vector2(rect.rect.width, leftHeight);
 
 		GridLayoutGroup group = GetComponent<GridLayoutGroup>();
 		// Three rows of cells share the leftover height across four gaps. For example, height 900
 		// with 200-unit cells gives (900-600)/4 = 75.
-		float y = (height3 - 3 * group.cellSize.y) / (4);
+		float y = (leftHeight - 3 * group.cellSize.y) / 4;
 		group.spacing = new Vector2(group.spacing.x, y);
 	}
 }
