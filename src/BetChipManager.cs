@@ -155,9 +155,9 @@ public class BetChipManager
     {
         int work_id = PlayerData.GetInstance()._curWorkID;
 
-        WorkCell okb = GameSaveTool.GetInstance().GetWorkInfo(work_id);
+        WorkCell workInfo = GameSaveTool.GetInstance().GetWorkInfo(work_id);
 
         // The salary cap is the price of the player's current work entry.
-        return okb.price;
+        return workInfo.price;
     }
 }

@@ -723,13 +723,13 @@ public class PlayerData
 		// vehicle, 6 savings, 7 health, 8 months worked or skipping past the next job ID. An empty
 		// list means the work is allowed.
 		if (workCell.homeCD > _curHomeID) {
-			result.Add (1);
+			result.Add ((int)WorkFailedType.HOME_CONDITON);
 		}
 		if (workCell.dietCD > _curDietID) {
-			result.Add (2);
+			result.Add ((int)WorkFailedType.DIET_CONDITION);
 		}
 		if (workCell.relateCD > _curRelateID) {
-			result.Add (3);
+			result.Add ((int)WorkFailedType.RELATE_CONDITION);
 		}
 		bool isLessonAvaliable = true;
 		// lessonCD 0 means no lesson is needed. Otherwise code 4 is added unless that lesson has
@@ -745,21 +745,21 @@ public class PlayerData
 			}
 		}
 		if (isLessonAvaliable) {
-			result.Add (4);
+			result.Add ((int)WorkFailedType.LESSON_CONDITION);
 		}
 		if (workCell.vehicleCD != 0) {
 			if (_curVehicleID == 0 || workCell.vehicleCD > GameSaveTool.GetInstance ().GetVehicleInfo (_curVehicleID).value) {
-				result.Add (5);
+				result.Add ((int)WorkFailedType.VEHICLE_CONDITION);
 			}
 		}
 		if (workCell.savingCD > _curMoney) {
-			result.Add (6);
+			result.Add ((int)WorkFailedType.SAVING_CONDITON);
 		}
 		if (workCell.healthCD > _healthPoint) {
-			result.Add (7);
+			result.Add ((int)WorkFailedType.HEALTH_CONDITON);
 		}
 		if (workCell.workMCD > _workedMonth || workCell.id > _curWorkID + 1) {
-			result.Add (8);
+			result.Add ((int)WorkFailedType.WORKMONTH_CONDITON);
 		}
 
 		return result;
